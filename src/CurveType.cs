@@ -4,8 +4,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Audio;
 using ProjectIsagoras.Source.Player;
-using ProjectIsagoras.Source.Maps;
-using ProjectIsagoras.Source.Controller;
 
 namespace ProjectIsagoras
 {

@@ -13,10 +13,8 @@ using System.Threading;
 using System.Xml.Serialization;
 
 using ProjectIsagoras.Source;
-using ProjectIsagoras.Source.Scrambling;
 using ProjectIsagoras.Source.Mayas;
 using ProjectIsagoras.Source.Estados;
-using ProjectIsagoras.Source.Hud;
 using ProjectIsagoras.Source.Boss;
 using ProjectIsagoras.Source.AtaquesEspeciales;
 

@@ -6,6 +6,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using ProjectIsagoras.Source.ENI;
 using ProjectIsagoras.Source.Mayas;
+using ProjectIsagoras.Source.Escuadrones;
 
 namespace ProjectIsagoras
 {
@@ -156,10 +157,10 @@ namespace ProjectIsagoras
 
             
 
-            texturas_proyectil[(int)TexturaProyectil.ENERGY_PHASE_I_PROJECTILE] = cGameParams.content.Load<Texture2D>("Content/textures/plasma_fusion");            
-            texturas_proyectil[(int)TexturaProyectil.ENERGY_PHASE_II_PROJECTILE] = cGameParams.content.Load<Texture2D>("Content/textures/plasma_debil_1");
-            texturas_proyectil[(int)TexturaProyectil.ENERGY_PHASE_III_PROJECTILE] = cGameParams.content.Load<Texture2D>("Content/textures/plasma_debil_2");           
-            texturas_proyectil[(int)TexturaProyectil.ENERGY_LINE] = cGameParams.content.Load<Texture2D>("Content/textures/PlasmaRed");
+            texturas_proyectil[(int)TexturaProyectil.PLASMA_FUSION] = cGameParams.content.Load<Texture2D>("Content/textures/plasma_fusion");            
+            texturas_proyectil[(int)TexturaProyectil.PLASMA_DEBIL_1] = cGameParams.content.Load<Texture2D>("Content/textures/plasma_debil_1");
+            texturas_proyectil[(int)TexturaProyectil.PLASMA_DEBIL_2] = cGameParams.content.Load<Texture2D>("Content/textures/plasma_debil_2");           
+            texturas_proyectil[(int)TexturaProyectil.PLASMA_ROJO] = cGameParams.content.Load<Texture2D>("Content/textures/PlasmaRed");
 
             quad_vertex_decl = new VertexDeclaration(device, VertexPositionTexture.VertexElements);
 
@@ -191,7 +192,7 @@ namespace ProjectIsagoras
 
             pointSpriteEffect = cGameParams.content.Load<Effect>("Content/Shaders/PointSpriteRotation");
         
-            pointSpriteEffect.Parameters["SpriteTexture"].SetValue(texturas_proyectil[(int)TexturaProyectil.ENERGY_LINE]);
+            pointSpriteEffect.Parameters["SpriteTexture"].SetValue(texturas_proyectil[(int)TexturaProyectil.PLASMA_ROJO]);
         }
 
 
@@ -283,7 +284,7 @@ namespace ProjectIsagoras
             Vector3 player1_pos = cGameParams.player1.posicion;
 
             List<cENI> enis = cGameParams.eniManager.current_enis_Colisionables;
-            List<cSquadron> squadrons = cGameParams.squadrons.squadrons_activos;
+            List<cSquadronIsagoras> squadrons = cGameParams.squadrons.squadrons_activos;
         
                         
             bool pasar;
@@ -352,7 +353,7 @@ namespace ProjectIsagoras
             Vector3 player2_pos = cGameParams.player2.posicion;
 
             List<cENI> enis = cGameParams.eniManager.current_enis_Colisionables;
-            List<cSquadron> squadrons = cGameParams.squadrons.squadrons_activos;
+            List<cSquadronIsagoras> squadrons = cGameParams.squadrons.squadrons_activos;
 
             bool pasar;
 
@@ -377,7 +378,7 @@ namespace ProjectIsagoras
                         pasar = true;
                         cGameParams.chispasImpactoManager.addChispaImpacto(curr_proj.posicion, curr_proj.direccion);
                     }
-                    else if (cGameParams.player2.player_state != EstadoPlayer.FINISH)
+                    else if (cGameParams.player2.player_state != PlayerState.INACTIVO)
                     {
                         if (player2_estructura.colision(ref player2_pos, ref sphereAuxiliar))
                         {

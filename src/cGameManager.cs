@@ -17,7 +17,6 @@ using ProjectIsagoras.Source.Terreno;
 using ProjectIsagoras.Source.Escuadrones;
 
 using ProjectIsagoras.Source.Cinematicas;
-using ProjectIsagoras.Source.Escenario.ENI;
 using ProjectIsagoras.Source.Estados;
 using ProjectIsagoras.Source.ParticleSystem;
 using ProjectIsagoras.Source.ParticleSystem.Gestores;

@@ -79,8 +79,8 @@ namespace ProjectIsagoras
             menus[(int)Source.Estados.MenuState.SCORE] = new cMenuScore("Content/textures/gui/ScoreRanking");
             menus[(int)Source.Estados.MenuState.SELECCION_CONTROL] = new cMenuSeleccionControl("Content/textures/gui/Controls2H");
             menus[(int)Source.Estados.MenuState.START_TO_PLAY] = new cMenuStartToPlay("Content/textures/gui/PressStart");
-            menus[(int)Source.Estados.MenuState.SELECION_DIFICULTAD] = new cMenuSeleccionDificultad("Content/textures/gui/EasyHard");
-            menus[(int)Source.Estados.MenuState.SELECT_LEVEL] = new cMenuSelectLevel("Content/textures/gui/Training");
+            menus[(int)Source.Estados.MenuState.SELECCION_DIFICULTAD] = new cMenuSeleccionDificultad("Content/textures/gui/EasyHard");
+            menus[(int)Source.Estados.MenuState.SELECCION_NIVEL] = new cMenuSelectLevel("Content/textures/gui/Training");
             estrellas = new List<TEstrella>();
         }
 

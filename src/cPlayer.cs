@@ -325,11 +325,11 @@ namespace ProjectIsagoras {
                         }
                     }
 
-                    // Specials need at least one unit and the PLAYING state. Both KAME and BULLET
+                    // Specials need at least one unit and the NORMAL state. Both KAME and BULLET
                     // are checked in the same frame and each takes one unit, so holding both can
                     // take two, and the first one changes the state the second sees only through
                     // setEstado.
-                    if (this.UnidadesAtaquesEspeciales > 0 && cGameParams.estado_partida.estado_actual == PlayState.PLAYING) {
+                    if (this.UnidadesAtaquesEspeciales > 0 && cGameParams.estado_partida.estado_actual == PlayState.NORMAL) {
                         if (Keyboard.GetState().IsKeyDown(Keys.K) || gamepad1.Buttons.RightShoulder == ButtonState.Pressed) {
                             cGameParams.kame.activeKame(num_player, this.player_index);
                             cGameParams.estado_partida.setEstado(PlayState.KAME);
@@ -432,7 +432,7 @@ namespace ProjectIsagoras {
                         }
                     }
 
-                    if (this.UnidadesAtaquesEspeciales > 0 && cGameParams.estado_partida.estado_actual == PlayState.PLAYING) {
+                    if (this.UnidadesAtaquesEspeciales > 0 && cGameParams.estado_partida.estado_actual == PlayState.NORMAL) {
                         // One-hand mode moves KAME onto the face buttons and D-pad, and BULLET
                         // onto either shoulder, leaving the triggers and Space to fire.
                         if (Keyboard.GetState().IsKeyDown(Keys.K) || gamepad1.DPad.Right == ButtonState.Pressed || gamepad1.DPad.Left == ButtonState.Pressed ||
@@ -583,9 +583,9 @@ namespace ProjectIsagoras {
                         meHanTocado();
                     }
                 }
-                // The invulnerability timer only advances while the match is in PLAYING, so the
+                // The invulnerability timer only advances while the match is in NORMAL, so the
                 // blink and its countdown pause during KAME, BULLET and other states.
-                if (cGameParams.estado_partida.estado_actual == PlayState.PLAYING && this.player_state == PlayerState.INVULNERABLE) {
+                if (cGameParams.estado_partida.estado_actual == PlayState.NORMAL && this.player_state == PlayerState.INVULNERABLE) {
                     currentTime += elapsed;
                     // The curve drives only the red and green channels, so the ship tints toward
                     // blue while it blinks; all three channels go back to 1 when the time runs

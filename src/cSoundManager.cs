@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
-using ProjectIsagoras.Source.Enumeraciones;
 using ProjectIsagoras.Source.ENI;
 using ProjectIsagoras.Source.Estados;
 

@@ -3,7 +3,6 @@ using System.Xml;
 using Microsoft.Xna.Framework;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework.Graphics;
-using ProjectIsagoras.Utilities;
 
 namespace ProjectIsagoras.Source.Armas
 {

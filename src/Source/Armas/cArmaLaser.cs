@@ -150,7 +150,7 @@ namespace ProjectIsagoras.Source.Armas
                 }
 
                 //si no ha encontrado colision con el jugador 1 y el jugador ha empezado la partida continuar sino detener
-                if (!detectaColision.HasValue && cGameParams.player2.player_state != Player1.PlayerState.INACTIVE)
+                if (!detectaColision.HasValue && cGameParams.player2.player_state != PlayerState.INACTIVO)
                 {
 
                     // The ray is reset to the first offset, because after the player 1 checks it

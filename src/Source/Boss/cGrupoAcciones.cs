@@ -1,10 +1,8 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using ProjectIsagoras.Source.ParticleSystem;
-using Color = Microsoft.Xna.Framework.Color;
 using System;
 using System.Collections.Generic;
-using ProjectIsagoras.Source.Enemies;
 namespace ProjectIsagoras.Source.Boss
 {
     /// <summary>

@@ -5,7 +5,6 @@ using ProjectIsagoras.Source.ParticleSystem;
 using ProjectIsagoras.Source.Boss;
 using System.Xml;
 using Microsoft.Xna.Framework.Audio;
-using ProjectIsagoras.Utilities;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace ProjectIsagoras.Source.ENI

@@ -69,7 +69,7 @@ namespace ProjectIsagoras.Source.Escuadrones
                     }
                 }
                 //Comprobar colision con player1 y player2
-                if (cGameParams.player1.player_state != Players.Ship.cPlayerIsagoras.PlayerState.MUERTO &&
+                if (cGameParams.player1.player_state != PlayerState.INACTIVO &&
                     ships[i].maya.EC.colision(ref ships[i].posicion, ref cGameParams.player1.mesh.EC, ref cGameParams.player1.posicion, ref ships[i].M_rotacion))
                 {
                     // A player collision damages both sides. The ship loses 5 life per frame of
@@ -78,7 +78,7 @@ namespace ProjectIsagoras.Source.Escuadrones
                     ships[i].meHanTocado(5);
                 }
 
-                if (cGameParams.player2.player_state != Players.Ship.cPlayerIsagoras.PlayerState.MUERTO &&
+                if (cGameParams.player2.player_state != PlayerState.INACTIVO &&
                     ships[i].maya.EC.colision(ref ships[i].posicion, ref cGameParams.player2.mesh.EC, ref cGameParams.player2.posicion, ref ships[i].M_rotacion))
                 {
                     cGameParams.player2.meHanTocado();

@@ -6,12 +6,7 @@ namespace ProjectIsagoras.Source.Estados
     using Microsoft.Xna.Framework.Audio;
     using Microsoft.Xna.Framework.Content;
     using ProjectIsagoras.Source.Player;
-    using ProjectIsagoras.Source.Maps;
-    using ProjectIsagoras.Source.Enemies;
-    using ProjectIsagoras.Source.Audio;
-    using ProjectIsagoras.Source.Objects;
     using ProjectIsagoras.Source.Cinematicas;
-    using ProjectIsagoras.Content.CinematicasContent;
     using ProjectIsagoras.Source.ParticleSystem;
 
     

@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework.Input;
-using ProjectIsagoras.Source.Sonidos;
 
 namespace ProjectIsagoras.Source.Estados
 {

@@ -3,7 +3,6 @@ using ProjectIsagoras.Source.Mayas;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
-using ProjectIsagoras.Utilities;
 
 namespace ProjectIsagoras.Source.ParticleSystem
 {

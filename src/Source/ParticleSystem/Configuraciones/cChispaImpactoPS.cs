@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
-using ProjectIsagoras.Source.ParticleSystem.Sources;
 
 namespace ProjectIsagoras.Source.ParticleSystem.Configuraciones
 {

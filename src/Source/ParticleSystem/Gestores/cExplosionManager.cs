@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 
 using ProjectIsagoras.Source.ParticleSystem;
-using ProjectIsagoras.Source.Cargadores;
 
 namespace ProjectIsagoras.Source.ParticleSystem.Gestores
 {
