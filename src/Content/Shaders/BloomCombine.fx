@@ -1,0 +1,11 @@
+float BloomIntensity;
+float BaseIntensity;
+float BloomSaturation;
+float BaseSaturation;
+
+technique BloomCombine
+{
+    pass Pass1
+    {
+    }
+}

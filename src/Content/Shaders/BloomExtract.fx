@@ -1,0 +1,8 @@
+float BloomThreshold;
+
+technique BloomExtract
+{
+    pass Pass1
+    {
+    }
+}

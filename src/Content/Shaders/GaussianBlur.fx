@@ -1,0 +1,9 @@
+float2 SampleOffsets[15];
+float SampleWeights[15];
+
+technique GaussianBlur
+{
+    pass Pass1
+    {
+    }
+}

@@ -1,0 +1,9 @@
+float3 focus;
+float strength;
+
+technique speedBlur
+{
+    pass P0
+    {
+    }
+}
