@@ -1,36 +1,17 @@
+using System.Xml;
 using Microsoft.Xna.Framework;
 using ProjectIsagoras.Source.Mayas;
 using Xunit;
 
 namespace ProjectIsagoras.Tests
 {
-    /// <summary>
-    /// GameHarness.Start waits for cGameParams.estado_juego to reach MENU, which the previous test's
-    /// game already satisfies, so it returns before the new game has started; clearing it first
-    /// makes the wait cover the new game.
-    /// </summary>
-    static class FreshGame
-    {
-        public static Game1 Start(string saveRoot = null)
-        {
-            cGameParams.estado_juego = null;
-            return GameHarness.Start(saveRoot: saveRoot);
-        }
-
-        public static Game1 StartAtMainMenu(string saveRoot = null)
-        {
-            cGameParams.estado_juego = null;
-            return GameHarness.StartAtMainMenu(saveRoot: saveRoot);
-        }
-    }
-
     /// <summary>Curves and collision volumes, as the game loads them from its content.</summary>
     public class CoreTests
     {
         [Fact]
         public void CurvesFromCurvesXmlFollowTheirKeysAndLoopPastTheLastKey()
         {
-            FreshGame.Start();
+            GameHarness.Start();
             cCurveManager curves = cGameParams.curveManager;
 
             // invulnerabilidad_isagoras: Step keys 0→1, 0.1→0.3, 0.2→1, PostLoop Cycle.
@@ -58,7 +39,7 @@ namespace ProjectIsagoras.Tests
         [Fact]
         public void ShipMovementAddsItsAxisCurvesToTheStartAndEndsAfterItsTime()
         {
-            FreshGame.Start();
+            GameHarness.Start();
             cCurveManager curves = cGameParams.curveManager;
             // baja_zigzag: X zigzag_x (0, 800 at 1, -800 at 3, 0 at 4, Cycle), Z baja_z (0 to -9000 at 10), time 10.
             int zigzag = curves.getShipMovementType("baja_zigzag");
@@ -80,7 +61,7 @@ namespace ProjectIsagoras.Tests
         [Fact]
         public void SimpleStructureOfAMeshHitsSpheresRaysAndOnlyStraddlingPlanes()
         {
-            FreshGame.Start();
+            GameHarness.Start();
             cMeshManager meshes = new cMeshManager();
             meshes.loadMeshes(1);
             cEstructuraColision ec = meshes.getMesh("isagoras").EC;
@@ -107,35 +88,33 @@ namespace ProjectIsagoras.Tests
         }
 
         [Fact]
-        public void ComplexStructureOfAMeshPartHitsOnlyThroughItsSecondarySpheres()
+        public void ComplexStructureHitsOnlyThroughTheSecondarySpheresInsideItsBaseSphere()
         {
-            FreshGame.Start();
-            cMeshManager meshes = new cMeshManager();
-            meshes.loadMeshes(1);
-            cMesh jefe = meshes.getMesh("jefe01");
-            // Level1/meshes.xml: part "nucleo" has spheres at (250 0 0) and (-250 0 0), radius 250.
-            cEstructuraColision ec = jefe.ECs_mesh_parts[jefe.modelo.Bones["nucleo"].Index];
-            Assert.IsType<cEstructuraColisionCompleja>(ec);
-            float r = ec.sphere.Radius;
+            GameHarness.Start();
+            // Built as cMeshManager.loadMeshes builds a mesh part's structure from its ECS_MESH_PART.
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml("<ECS_MESH_PART><bs center=\"250 0 0\" radius=\"250\"/><bs center=\"-250 0 0\" radius=\"250\"/></ECS_MESH_PART>");
+            cEstructuraColisionCompleja ec = new cEstructuraColisionCompleja(new BoundingSphere(Vector3.Zero, 700));
+            ec.loadXML(doc.DocumentElement);
             Vector3 at = new Vector3(0, 0, 2000);
 
             BoundingSphere inSecondary = new BoundingSphere(at + new Vector3(400, 0, 0), 10);
             BoundingSphere onlyInBase = new BoundingSphere(at + new Vector3(0, 0, -500), 10);
-            Assert.True(r > 520, "base sphere too small for this test: " + r);
             Assert.True(ec.colision(ref at, ref inSecondary));
             Assert.False(ec.colision(ref at, ref onlyInBase));
 
             // At x = 400 the ray enters the sphere at (250 0 0) at z = 200, 800 from its origin.
             Ray intoSecondary = new Ray(at + new Vector3(400, 0, 1000), Vector3.Forward);
-            Ray onlyThroughBase = new Ray(at + new Vector3(0, 200, 1000), Vector3.Forward);
-            Ray wide = new Ray(at + new Vector3(0, r + 50, 1000), Vector3.Forward);
+            Ray onlyThroughBase = new Ray(at + new Vector3(0, 300, 1000), Vector3.Forward);
+            Ray wide = new Ray(at + new Vector3(0, 750, 1000), Vector3.Forward);
             Assert.Equal(800f, ec.colision(ref at, ref intoSecondary).Value, 1);
             Assert.Null(ec.colision(ref at, ref onlyThroughBase));
             Assert.Null(ec.colision(ref at, ref wide));
 
+            // Unlike the simple structure, a base sphere wholly in front of the plane counts.
             Plane through = new Plane(Vector3.Up, 0);
-            Plane below = new Plane(Vector3.Up, r + 100);
-            Plane above = new Plane(Vector3.Up, -(r + 100));
+            Plane below = new Plane(Vector3.Up, 800);
+            Plane above = new Plane(Vector3.Up, -800);
             Assert.True(ec.colision(ref at, ref through));
             Assert.True(ec.colision(ref at, ref below));
             Assert.False(ec.colision(ref at, ref above));

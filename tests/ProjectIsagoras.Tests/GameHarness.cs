@@ -28,6 +28,8 @@ namespace ProjectIsagoras.Tests
             Environment.SetEnvironmentVariable("XNA_SAVE_ROOT", saveRoot);
             Guide.SimulateTrialMode = trial;
             InputLines.Apply("");
+            // The state of a game started before this one is still in the statics.
+            cGameParams.estado_juego = null;
             Game1 game = new Game1();
             game.TickUntil(() => cGameParams.estado_juego != null && cGameParams.estado_juego.estado_actual == GameState.MENU, 600);
             return game;

@@ -34,7 +34,7 @@ namespace ProjectIsagoras.Tests
         public void ASavedScoreGoesAboveTheScoreItTiesAndPushesTheLastOut()
         {
             string root = NewSaveRoot();
-            FreshGame.StartAtMainMenu(saveRoot: root);
+            GameHarness.StartAtMainMenu(saveRoot: root);
             string[] names;
             int[] scores;
 
@@ -51,7 +51,7 @@ namespace ProjectIsagoras.Tests
         public void WithoutAProfileOnPlayerOnesPadNoScoreIsSaved()
         {
             string root = NewSaveRoot();
-            Game1 game = FreshGame.Start(saveRoot: root);
+            Game1 game = GameHarness.Start(saveRoot: root);
             game.Press("2:Start");
             game.TickUntil(() => cGameParams.estado_menu.estado_actual == MenuState.MAIN, 600);
 
@@ -74,7 +74,7 @@ namespace ProjectIsagoras.Tests
         [Fact]
         public void LevelMusicMovesFromItsIntroToItsBodyWhenTheIntroEnds()
         {
-            Game1 game = FreshGame.StartAtMainMenu();
+            Game1 game = GameHarness.StartAtMainMenu();
             game.Press("A");
             game.TickUntil(() => cGameParams.estado_menu.estado_actual == MenuState.SELECCION_DIFICULTAD, 600);
             game.Ticks(30);

@@ -46,7 +46,10 @@ namespace Microsoft.Xna.Framework.GamerServices
         public static bool IsInitialized { get; private set; }
         public static void Initialize(IServiceProvider serviceProvider) { IsInitialized = true; }
 
-        /// <summary>Closes whatever the Guide shows; an open message box ends with no button chosen.</summary>
+        /// <summary>
+        /// Closes whatever the Guide showed before the last update (what the frame that calls it
+        /// showed stays visible until the next one); an open message box ends with no button chosen.
+        /// </summary>
         public static void Update() { Guide.Close(); }
     }
 
@@ -58,15 +61,22 @@ namespace Microsoft.Xna.Framework.GamerServices
         public static bool SimulateTrialMode { get; set; } = true;
         public static bool IsTrialMode { get { return SimulateTrialMode; } }
         public static bool IsVisible { get; private set; }
+        static bool shownSinceUpdate;
 
         static void Show(string what)
         {
             Console.WriteLine("[Guide] " + what);
             IsVisible = true;
+            shownSinceUpdate = true;
         }
 
         internal static void Close()
         {
+            if (shownSinceUpdate)
+            {
+                shownSinceUpdate = false;
+                return;
+            }
             GuideResult[] closing;
             lock (open)
             {
