@@ -448,7 +448,7 @@ namespace ProjectIsagoras
             else
             {
                 cGameParams.player1.update(elapsed);
-                this.p1_start_pressed = true;
+                this.p1_start_pressed = false;
             }
 
         }
@@ -1119,7 +1119,7 @@ namespace ProjectIsagoras
 
                 Vector2 size = cGameParams.fuentes.crass30.MeasureString("Loading...");
 
-                cGameParams.sb.DrawString(cGameParams.fuentes.crass30, t, new Vector2((cGameParams.width / 2) + size.X / 2, cGameParams.height / 3 * 2), 
+                cGameParams.sb.DrawString(cGameParams.fuentes.crass30, t, new Vector2((cGameParams.width / 2) - size.X / 2, cGameParams.height / 3 * 2), 
                                             new Color(0f, 0f, 0f, -introTime / 2f)); 
                                              
 

@@ -234,7 +234,7 @@ namespace ProjectIsagoras {
                 float var_speed = this.speed * elapsed;
                 GamePadState gamepad1 = GamePad.GetState(this.player_index);
                 // comprobar GAMEPAD DISCONECTED
-                if (gamepad1.IsConnected == false) {
+                if (gamepad1.IsConnected == false && cGameParams.estado_partida.estado_actual != PlayState.GAMEPAD_DISCONNECTED) {
                     cGameParams.estado_partida.setEstado(PlayState.GAMEPAD_DISCONNECTED);
                 }
 

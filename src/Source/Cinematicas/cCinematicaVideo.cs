@@ -43,6 +43,10 @@ namespace ProjectIsagoras.Source.Cinematicas
             {
             
                 end =  saltado();
+                if (end)
+                {
+                    reproductor.Stop();
+                }
 
             }
             // Checked after the skip so a stopped video always ends the cinematic.

@@ -20,12 +20,6 @@ namespace ProjectIsagoras.Source.Data
         private const int N_data = 11;
         private const int N_score = 10;
 
-        bool saving = false;
-        /// <summary>
-        /// Shared between worker threads, which spin-wait on it before reading and writing the
-        /// file.
-        /// </summary>
-        bool accediendo = false;
 
         public void initialization(PlayerIndex index)
         {
@@ -56,13 +50,11 @@ namespace ProjectIsagoras.Source.Data
             cGameParams.TOP_LEVEL = iLevel;
             System.Threading.Thread td = new System.Threading.Thread(delegate()
             {
-                do { }
-                while (accediendo);
-                accediendo = true;
+                System.Threading.Monitor.Enter(this);
                 string[] data = GetSavedData();
                 data[N_score] = "LastAct@" + iLevel;
                 SaveGameData(data);
-                accediendo = false;
+                System.Threading.Monitor.Exit(this);
             });
             td.Start();
         }
@@ -73,19 +65,10 @@ namespace ProjectIsagoras.Source.Data
             {
                 return;
             }
-            // A second score save while one is pending is dropped.
-            if (saving)
-            {
-                return;
-            }
-            saving = true;
+            // Saves wait for each other, so a second score save while one is pending is kept.
             System.Threading.Thread td = new System.Threading.Thread(delegate()
             {
-                do
-                {
-                }
-                while (accediendo);
-                accediendo = true;
+                System.Threading.Monitor.Enter(this);
                 string[] data = GetSavedData();
                 int[] scores = new int[N_score];
                 for (int i = 0; i < N_score; i++)
@@ -129,8 +112,7 @@ namespace ProjectIsagoras.Source.Data
                     data[index] = player + "@" + score;
                     SaveGameData(data);
                 }
-                saving = false;
-                accediendo = false;
+                System.Threading.Monitor.Exit(this);
             });
             td.Start();
         }
