@@ -11,7 +11,6 @@ namespace Microsoft.Xna.Framework.Audio
 
     public class AudioListener
     {
-        public AudioListener() { Forward = Vector3.Forward; Up = Vector3.Up; }
         public Vector3 Position { get; set; }
         public Vector3 Forward { get; set; }
         public Vector3 Up { get; set; }
@@ -20,14 +19,13 @@ namespace Microsoft.Xna.Framework.Audio
 
     public class AudioEmitter
     {
-        public AudioEmitter() { Forward = Vector3.Forward; Up = Vector3.Up; }
         public Vector3 Position { get; set; }
         public Vector3 Forward { get; set; }
         public Vector3 Up { get; set; }
         public Vector3 Velocity { get; set; }
     }
 
-    public class AudioEngine : IDisposable
+    public class AudioEngine
     {
         readonly List<Cue> live = new List<Cue>();
 
@@ -51,25 +49,19 @@ namespace Microsoft.Xna.Framework.Audio
                 }
             }
         }
-
-        public bool IsDisposed { get; private set; }
-        public void Dispose() { IsDisposed = true; }
     }
 
-    public class WaveBank : IDisposable
+    public class WaveBank
     {
         public WaveBank(AudioEngine audioEngine, string nonStreamingWaveBankFilename)
         {
             if (!File.Exists(nonStreamingWaveBankFilename))
                 throw new FileNotFoundException("Wave bank not found: " + nonStreamingWaveBankFilename, nonStreamingWaveBankFilename);
         }
-
-        public bool IsDisposed { get; private set; }
-        public void Dispose() { IsDisposed = true; }
     }
 
     /// <summary>The .xsb stand-in is text: one cue a line, its name then its length in seconds (none: it loops).</summary>
-    public class SoundBank : IDisposable
+    public class SoundBank
     {
         readonly AudioEngine engine;
         readonly Dictionary<string, TimeSpan?> cues = new Dictionary<string, TimeSpan?>();
@@ -100,16 +92,6 @@ namespace Microsoft.Xna.Framework.Audio
         }
 
         public void PlayCue(string name) { GetCue(name).Play(); }
-
-        public void PlayCue(string name, AudioListener listener, AudioEmitter emitter)
-        {
-            Cue cue = GetCue(name);
-            cue.Apply3D(listener, emitter);
-            cue.Play();
-        }
-
-        public bool IsDisposed { get; private set; }
-        public void Dispose() { IsDisposed = true; }
     }
 
     public sealed class Cue : IDisposable
@@ -129,8 +111,6 @@ namespace Microsoft.Xna.Framework.Audio
         }
 
         public string Name { get; private set; }
-        public bool IsDisposed { get; private set; }
-        public bool IsPrepared { get { return Current == State.Prepared; } }
         public bool IsPlaying { get { State s = Current; return s == State.Playing || s == State.Paused; } }
         public bool IsPaused { get { return Current == State.Paused; } }
         public bool IsStopping { get { return Current == State.Stopping; } }
@@ -216,15 +196,11 @@ namespace Microsoft.Xna.Framework.Audio
         }
 
         public void Apply3D(AudioListener listener, AudioEmitter emitter) { }
-        public void SetVariable(string name, float value) { }
 
         public void Dispose()
         {
             lock (played)
-            {
                 Halt();
-                IsDisposed = true;
-            }
         }
     }
 }

@@ -35,7 +35,7 @@ namespace Microsoft.Xna.Framework.Content
                 {
                     int width, height;
                     ReadPngSize(path, out width, out height);
-                    return type == typeof(Texture2D) ? (object)new Texture2D(device, width, height) : new TextureCube(device, width);
+                    return type == typeof(Texture2D) ? (object)new Texture2D(device, width, height) : new TextureCube(device);
                 }
                 if (type == typeof(SpriteFont))
                     return ReadFont(path);
@@ -264,8 +264,7 @@ namespace Microsoft.Xna.Framework.Content
                     radius = Math.Max(radius, Vector3.Distance(center, p));
                 ModelBone bone = new ModelBone(g.Name, bones.Count, root, Matrix.Identity);
                 bones.Add(bone);
-                ModelMeshPart part = new ModelMeshPart(new BasicEffect(device, null), points.Count, g.Triangles);
-                meshes.Add(new ModelMesh(g.Name, bone, new BoundingSphere(center, radius), new List<ModelMeshPart> { part }));
+                meshes.Add(new ModelMesh(bone, new BoundingSphere(center, radius), new BasicEffect(device, null)));
                 boxes[g.Name] = box;
                 all.AddRange(points);
             }

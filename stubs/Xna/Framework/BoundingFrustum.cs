@@ -3,48 +3,26 @@ using System;
 
 namespace Microsoft.Xna.Framework
 {
-    public class BoundingFrustum : IEquatable<BoundingFrustum>
+    public class BoundingFrustum
     {
-        public const int CornerCount = 8;
-        Matrix matrix;
         readonly Plane[] planes = new Plane[6];   // near, far, left, right, top, bottom
 
-        public BoundingFrustum(Matrix value) { Matrix = value; }
-
-        public Matrix Matrix
+        public BoundingFrustum(Matrix m)
         {
-            get { return matrix; }
-            set
-            {
-                matrix = value;
-                Matrix m = value;
-                planes[0] = new Plane(-m.M13, -m.M23, -m.M33, -m.M43);
-                planes[1] = new Plane(m.M13 - m.M14, m.M23 - m.M24, m.M33 - m.M34, m.M43 - m.M44);
-                planes[2] = new Plane(-m.M14 - m.M11, -m.M24 - m.M21, -m.M34 - m.M31, -m.M44 - m.M41);
-                planes[3] = new Plane(m.M11 - m.M14, m.M21 - m.M24, m.M31 - m.M34, m.M41 - m.M44);
-                planes[4] = new Plane(m.M12 - m.M14, m.M22 - m.M24, m.M32 - m.M34, m.M42 - m.M44);
-                planes[5] = new Plane(-m.M14 - m.M12, -m.M24 - m.M22, -m.M34 - m.M32, -m.M44 - m.M42);
-                for (int i = 0; i < 6; i++)
-                    planes[i].Normalize();
-            }
+            planes[0] = new Plane(-m.M13, -m.M23, -m.M33, -m.M43);
+            planes[1] = new Plane(m.M13 - m.M14, m.M23 - m.M24, m.M33 - m.M34, m.M43 - m.M44);
+            planes[2] = new Plane(-m.M14 - m.M11, -m.M24 - m.M21, -m.M34 - m.M31, -m.M44 - m.M41);
+            planes[3] = new Plane(m.M11 - m.M14, m.M21 - m.M24, m.M31 - m.M34, m.M41 - m.M44);
+            planes[4] = new Plane(m.M12 - m.M14, m.M22 - m.M24, m.M32 - m.M34, m.M42 - m.M44);
+            planes[5] = new Plane(-m.M14 - m.M12, -m.M24 - m.M22, -m.M34 - m.M32, -m.M44 - m.M42);
+            for (int i = 0; i < 6; i++)
+                planes[i].Normalize();
         }
-
-        public Plane Near { get { return planes[0]; } }
-        public Plane Far { get { return planes[1]; } }
-        public Plane Left { get { return planes[2]; } }
-        public Plane Right { get { return planes[3]; } }
-        public Plane Top { get { return planes[4]; } }
-        public Plane Bottom { get { return planes[5]; } }
 
         // XNA's order: near plane top-left, top-right, bottom-right, bottom-left, then the far plane likewise.
         public Vector3[] GetCorners()
         {
-            Vector3[] corners = new Vector3[CornerCount];
-            GetCorners(corners);
-            return corners;
-        }
-        public void GetCorners(Vector3[] corners)
-        {
+            Vector3[] corners = new Vector3[8];
             for (int i = 0; i < 2; i++)
             {
                 Plane p = planes[i];
@@ -53,6 +31,7 @@ namespace Microsoft.Xna.Framework
                 corners[i * 4 + 2] = Meet(p, planes[3], planes[5]);
                 corners[i * 4 + 3] = Meet(p, planes[2], planes[5]);
             }
+            return corners;
         }
 
         static Vector3 Meet(Plane a, Plane b, Plane c)
@@ -69,41 +48,21 @@ namespace Microsoft.Xna.Framework
                     return ContainmentType.Disjoint;
             return ContainmentType.Contains;
         }
-        public ContainmentType Contains(BoundingSphere sphere)
-        {
-            ContainmentType result = ContainmentType.Contains;
-            foreach (Plane p in planes)
-            {
-                PlaneIntersectionType t = sphere.Intersects(p);
-                if (t == PlaneIntersectionType.Front)
-                    return ContainmentType.Disjoint;
-                if (t == PlaneIntersectionType.Intersecting)
-                    result = ContainmentType.Intersects;
-            }
-            return result;
-        }
-        public ContainmentType Contains(BoundingBox box)
-        {
-            ContainmentType result = ContainmentType.Contains;
-            foreach (Plane p in planes)
-            {
-                PlaneIntersectionType t = box.Intersects(p);
-                if (t == PlaneIntersectionType.Front)
-                    return ContainmentType.Disjoint;
-                if (t == PlaneIntersectionType.Intersecting)
-                    result = ContainmentType.Intersects;
-            }
-            return result;
-        }
-        public void Contains(ref Vector3 point, out ContainmentType result) { result = Contains(point); }
-        public void Contains(ref BoundingSphere sphere, out ContainmentType result) { result = Contains(sphere); }
-        public void Contains(ref BoundingBox box, out ContainmentType result) { result = Contains(box); }
-        public bool Intersects(BoundingSphere sphere) { return Contains(sphere) != ContainmentType.Disjoint; }
-        public bool Intersects(BoundingBox box) { return Contains(box) != ContainmentType.Disjoint; }
+        public ContainmentType Contains(BoundingSphere sphere) { return Contains(sphere.Intersects); }
+        public ContainmentType Contains(BoundingBox box) { return Contains(box.Intersects); }
 
-        public bool Equals(BoundingFrustum other) { return other != null && matrix == other.matrix; }
-        public override bool Equals(object obj) { return Equals(obj as BoundingFrustum); }
-        public override int GetHashCode() { return matrix.GetHashCode(); }
-        public override string ToString() { return "{Near:" + Near + " Far:" + Far + " Left:" + Left + " Right:" + Right + " Top:" + Top + " Bottom:" + Bottom + "}"; }
+        ContainmentType Contains(Func<Plane, PlaneIntersectionType> side)
+        {
+            ContainmentType result = ContainmentType.Contains;
+            foreach (Plane p in planes)
+            {
+                PlaneIntersectionType t = side(p);
+                if (t == PlaneIntersectionType.Front)
+                    return ContainmentType.Disjoint;
+                if (t == PlaneIntersectionType.Intersecting)
+                    result = ContainmentType.Intersects;
+            }
+            return result;
+        }
     }
 }

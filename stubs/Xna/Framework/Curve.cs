@@ -1,6 +1,5 @@
 // Stand-in for XNA 3.1: Curve, CurveKey, CurveKeyCollection, CurveLoopType, CurveContinuity.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace Microsoft.Xna.Framework
@@ -22,59 +21,33 @@ namespace Microsoft.Xna.Framework
 
     // Tangents are in value units per segment (Hermite over the segment's 0..1 parameter), as in XNA.
     [Serializable]
-    public sealed class CurveKey : IEquatable<CurveKey>, IComparable<CurveKey>
+    public sealed class CurveKey
     {
-        readonly float position;
-
         public CurveKey(float position, float value) : this(position, value, 0f, 0f, CurveContinuity.Smooth) { }
-        public CurveKey(float position, float value, float tangentIn, float tangentOut) : this(position, value, tangentIn, tangentOut, CurveContinuity.Smooth) { }
         public CurveKey(float position, float value, float tangentIn, float tangentOut, CurveContinuity continuity)
         {
-            this.position = position;
+            Position = position;
             Value = value;
             TangentIn = tangentIn;
             TangentOut = tangentOut;
             Continuity = continuity;
         }
 
-        public float Position { get { return position; } }
-        public float Value { get; set; }
-        public float TangentIn { get; set; }
-        public float TangentOut { get; set; }
-        public CurveContinuity Continuity { get; set; }
-
-        public CurveKey Clone() { return new CurveKey(position, Value, TangentIn, TangentOut, Continuity); }
-        public int CompareTo(CurveKey other) { return position.CompareTo(other.position); }
-        public bool Equals(CurveKey other)
-        {
-            return !ReferenceEquals(other, null) && position == other.position && Value == other.Value && TangentIn == other.TangentIn
-                && TangentOut == other.TangentOut && Continuity == other.Continuity;
-        }
-        public override bool Equals(object obj) { return Equals(obj as CurveKey); }
-        public override int GetHashCode() { return position.GetHashCode() + Value.GetHashCode() + TangentIn.GetHashCode() + TangentOut.GetHashCode(); }
-        public static bool operator ==(CurveKey a, CurveKey b) { return ReferenceEquals(a, null) ? ReferenceEquals(b, null) : a.Equals(b); }
-        public static bool operator !=(CurveKey a, CurveKey b) { return !(a == b); }
+        public float Position { get; }
+        public float Value { get; }
+        public float TangentIn { get; }
+        public float TangentOut { get; }
+        public CurveContinuity Continuity { get; }
     }
 
     // Kept sorted by Position; a key added at an existing position goes after the keys already there.
     [Serializable]
-    public class CurveKeyCollection : ICollection<CurveKey>
+    public class CurveKeyCollection
     {
         readonly List<CurveKey> keys = new List<CurveKey>();
 
-        public CurveKey this[int index]
-        {
-            get { return keys[index]; }
-            set
-            {
-                if (value == null)
-                    throw new ArgumentNullException("value");
-                keys.RemoveAt(index);
-                Add(value);
-            }
-        }
+        public CurveKey this[int index] { get { return keys[index]; } }
         public int Count { get { return keys.Count; } }
-        public bool IsReadOnly { get { return false; } }
 
         public void Add(CurveKey item)
         {
@@ -86,20 +59,6 @@ namespace Microsoft.Xna.Framework
             keys.Insert(i, item);
         }
         public void Clear() { keys.Clear(); }
-        public bool Contains(CurveKey item) { return keys.Contains(item); }
-        public void CopyTo(CurveKey[] array, int arrayIndex) { keys.CopyTo(array, arrayIndex); }
-        public int IndexOf(CurveKey item) { return keys.IndexOf(item); }
-        public bool Remove(CurveKey item) { return keys.Remove(item); }
-        public void RemoveAt(int index) { keys.RemoveAt(index); }
-        public CurveKeyCollection Clone()
-        {
-            CurveKeyCollection copy = new CurveKeyCollection();
-            foreach (CurveKey k in keys)
-                copy.keys.Add(k.Clone());
-            return copy;
-        }
-        public IEnumerator<CurveKey> GetEnumerator() { return keys.GetEnumerator(); }
-        IEnumerator IEnumerable.GetEnumerator() { return keys.GetEnumerator(); }
     }
 
     [Serializable]
@@ -110,17 +69,6 @@ namespace Microsoft.Xna.Framework
         public CurveKeyCollection Keys { get { return keys; } }
         public CurveLoopType PreLoop { get; set; }
         public CurveLoopType PostLoop { get; set; }
-        public bool IsConstant { get { return keys.Count <= 1; } }
-
-        public Curve Clone()
-        {
-            Curve copy = new Curve();
-            foreach (CurveKey k in keys)
-                copy.keys.Add(k.Clone());
-            copy.PreLoop = PreLoop;
-            copy.PostLoop = PostLoop;
-            return copy;
-        }
 
         public float Evaluate(float position)
         {

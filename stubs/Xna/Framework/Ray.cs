@@ -1,11 +1,10 @@
 // Stand-in for XNA 3.1: Ray. Intersects gives the distance along Direction (in its units), or null.
 using System;
-using System.Globalization;
 
 namespace Microsoft.Xna.Framework
 {
     [Serializable]
-    public struct Ray : IEquatable<Ray>
+    public struct Ray
     {
         public Vector3 Position;
         public Vector3 Direction;
@@ -50,28 +49,17 @@ namespace Microsoft.Xna.Framework
             return tNear;
         }
 
-        public float? Intersects(Plane plane)
+        public void Intersects(ref Plane plane, out float? result)
         {
+            result = null;
             float den = Vector3.Dot(plane.Normal, Direction);
             if (Math.Abs(den) < 1e-5f)
-                return null;
+                return;
             float t = (-plane.D - Vector3.Dot(plane.Normal, Position)) / den;
-            if (t < -1e-5f)
-                return null;
-            return Math.Max(t, 0f);
+            if (t >= -1e-5f)
+                result = Math.Max(t, 0f);
         }
 
-        public void Intersects(ref BoundingSphere sphere, out float? result) { result = Intersects(sphere); }
-        public void Intersects(ref BoundingBox box, out float? result) { result = Intersects(box); }
-        public void Intersects(ref Plane plane, out float? result) { result = Intersects(plane); }
-
         static float Get(Vector3 v, int axis) { return axis == 0 ? v.X : (axis == 1 ? v.Y : v.Z); }
-
-        public static bool operator ==(Ray a, Ray b) { return a.Position == b.Position && a.Direction == b.Direction; }
-        public static bool operator !=(Ray a, Ray b) { return !(a == b); }
-        public bool Equals(Ray other) { return this == other; }
-        public override bool Equals(object obj) { return obj is Ray && this == (Ray)obj; }
-        public override int GetHashCode() { return Position.GetHashCode() + Direction.GetHashCode(); }
-        public override string ToString() { return string.Format(CultureInfo.CurrentCulture, "{{Position:{0} Direction:{1}}}", Position, Direction); }
     }
 }

@@ -5,23 +5,18 @@ using System.Globalization;
 namespace Microsoft.Xna.Framework
 {
     [Serializable]
-    public struct Vector3 : IEquatable<Vector3>
+    public struct Vector3
     {
         public float X, Y, Z;
 
         public Vector3(float x, float y, float z) { X = x; Y = y; Z = z; }
         public Vector3(float value) { X = Y = Z = value; }
-        public Vector3(Vector2 value, float z) { X = value.X; Y = value.Y; Z = z; }
 
         public static Vector3 Zero { get { return new Vector3(); } }
         public static Vector3 One { get { return new Vector3(1f); } }
         public static Vector3 UnitX { get { return new Vector3(1f, 0f, 0f); } }
-        public static Vector3 UnitY { get { return new Vector3(0f, 1f, 0f); } }
         public static Vector3 UnitZ { get { return new Vector3(0f, 0f, 1f); } }
         public static Vector3 Up { get { return new Vector3(0f, 1f, 0f); } }
-        public static Vector3 Down { get { return new Vector3(0f, -1f, 0f); } }
-        public static Vector3 Right { get { return new Vector3(1f, 0f, 0f); } }
-        public static Vector3 Left { get { return new Vector3(-1f, 0f, 0f); } }
         public static Vector3 Forward { get { return new Vector3(0f, 0f, -1f); } }
         public static Vector3 Backward { get { return new Vector3(0f, 0f, 1f); } }
 
@@ -32,16 +27,13 @@ namespace Microsoft.Xna.Framework
         public static Vector3 Normalize(Vector3 v) { v.Normalize(); return v; }
         public static void Normalize(ref Vector3 v, out Vector3 result) { result = v; result.Normalize(); }
         public static float Dot(Vector3 a, Vector3 b) { return a.X * b.X + a.Y * b.Y + a.Z * b.Z; }
-        public static void Dot(ref Vector3 a, ref Vector3 b, out float result) { result = Dot(a, b); }
         public static Vector3 Cross(Vector3 a, Vector3 b)
         {
             return new Vector3(a.Y * b.Z - a.Z * b.Y, a.Z * b.X - a.X * b.Z, a.X * b.Y - a.Y * b.X);
         }
-        public static void Cross(ref Vector3 a, ref Vector3 b, out Vector3 result) { result = Cross(a, b); }
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).Length(); }
         public static void Distance(ref Vector3 a, ref Vector3 b, out float result) { result = (a - b).Length(); }
         public static float DistanceSquared(Vector3 a, Vector3 b) { return (a - b).LengthSquared(); }
-        public static void DistanceSquared(ref Vector3 a, ref Vector3 b, out float result) { result = (a - b).LengthSquared(); }
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
             return new Vector3(a.X + (b.X - a.X) * t, a.Y + (b.Y - a.Y) * t, a.Z + (b.Z - a.Z) * t);
@@ -49,7 +41,6 @@ namespace Microsoft.Xna.Framework
         public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.X, b.X), Math.Min(a.Y, b.Y), Math.Min(a.Z, b.Z)); }
         public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.X, b.X), Math.Max(a.Y, b.Y), Math.Max(a.Z, b.Z)); }
         public static Vector3 Clamp(Vector3 v, Vector3 min, Vector3 max) { return Min(Max(v, min), max); }
-        public static Vector3 Reflect(Vector3 v, Vector3 normal) { return v - normal * (2f * Dot(v, normal)); }
 
         // Row vector times matrix: v * m.
         public static Vector3 Transform(Vector3 v, Matrix m)
@@ -59,33 +50,15 @@ namespace Microsoft.Xna.Framework
                                v.X * m.M13 + v.Y * m.M23 + v.Z * m.M33 + m.M43);
         }
         public static void Transform(ref Vector3 v, ref Matrix m, out Vector3 result) { result = Transform(v, m); }
-        public static Vector3 TransformNormal(Vector3 v, Matrix m)
-        {
-            return new Vector3(v.X * m.M11 + v.Y * m.M21 + v.Z * m.M31,
-                               v.X * m.M12 + v.Y * m.M22 + v.Z * m.M32,
-                               v.X * m.M13 + v.Y * m.M23 + v.Z * m.M33);
-        }
-        public static void TransformNormal(ref Vector3 v, ref Matrix m, out Vector3 result) { result = TransformNormal(v, m); }
-        public static Vector3 Transform(Vector3 v, Quaternion q)
-        {
-            return (Vector3)System.Numerics.Vector3.Transform((System.Numerics.Vector3)v, (System.Numerics.Quaternion)q);
-        }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.X + b.X, a.Y + b.Y, a.Z + b.Z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.X - b.X, a.Y - b.Y, a.Z - b.Z); }
         public static Vector3 operator -(Vector3 v) { return new Vector3(-v.X, -v.Y, -v.Z); }
-        public static Vector3 operator *(Vector3 a, Vector3 b) { return new Vector3(a.X * b.X, a.Y * b.Y, a.Z * b.Z); }
         public static Vector3 operator *(Vector3 v, float s) { return new Vector3(v.X * s, v.Y * s, v.Z * s); }
-        public static Vector3 operator *(float s, Vector3 v) { return new Vector3(v.X * s, v.Y * s, v.Z * s); }
         public static Vector3 operator /(Vector3 v, float s) { float f = 1f / s; return new Vector3(v.X * f, v.Y * f, v.Z * f); }
-        public static Vector3 operator /(Vector3 a, Vector3 b) { return new Vector3(a.X / b.X, a.Y / b.Y, a.Z / b.Z); }
         public static bool operator ==(Vector3 a, Vector3 b) { return a.X == b.X && a.Y == b.Y && a.Z == b.Z; }
         public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
 
-        public static explicit operator System.Numerics.Vector3(Vector3 v) { return new System.Numerics.Vector3(v.X, v.Y, v.Z); }
-        public static explicit operator Vector3(System.Numerics.Vector3 v) { return new Vector3(v.X, v.Y, v.Z); }
-
-        public bool Equals(Vector3 other) { return this == other; }
         public override bool Equals(object obj) { return obj is Vector3 && this == (Vector3)obj; }
         public override int GetHashCode() { return X.GetHashCode() + Y.GetHashCode() + Z.GetHashCode(); }
         public override string ToString() { return string.Format(CultureInfo.CurrentCulture, "{{X:{0} Y:{1} Z:{2}}}", X, Y, Z); }

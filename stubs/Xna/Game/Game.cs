@@ -12,7 +12,6 @@ namespace Microsoft.Xna.Framework
         readonly System.Collections.Generic.Dictionary<Type, object> services = new System.Collections.Generic.Dictionary<Type, object>();
 
         public void AddService(Type type, object provider) { services[type] = provider; }
-        public void RemoveService(Type type) { services.Remove(type); }
         public object GetService(Type type) { object o; return services.TryGetValue(type, out o) ? o : null; }
     }
 
@@ -23,7 +22,7 @@ namespace Microsoft.Xna.Framework
         readonly GameServiceContainer services = new GameServiceContainer();
         internal GraphicsDeviceManager graphicsManager;
         readonly Stopwatch realClock = new Stopwatch();
-        TimeSpan lastReal, totalGame;
+        TimeSpan lastReal;
         bool started, exitRequested;
 
         public GameServiceContainer Services { get { return services; } }
@@ -60,8 +59,7 @@ namespace Microsoft.Xna.Framework
             if (exitRequested)
                 return;
             TimeSpan real = realClock.Elapsed;
-            totalGame += Step;
-            GameTime time = new GameTime(real, real - lastReal, totalGame, Step);
+            GameTime time = new GameTime(real - lastReal, Step);
             lastReal = real;
             Update(time);
             if (exitRequested)
@@ -78,26 +76,19 @@ namespace Microsoft.Xna.Framework
         protected virtual void Draw(GameTime gameTime) { }
         protected virtual void UnloadGraphicsContent(bool unloadAllContent) { }
 
-        public void Dispose() { Dispose(true); GC.SuppressFinalize(this); }
-        protected virtual void Dispose(bool disposing) { }
+        public void Dispose() { }
     }
 
     public class GameTime
     {
-        public GameTime() { }
-
-        public GameTime(TimeSpan totalRealTime, TimeSpan elapsedRealTime, TimeSpan totalGameTime, TimeSpan elapsedGameTime)
+        internal GameTime(TimeSpan elapsedRealTime, TimeSpan elapsedGameTime)
         {
-            TotalRealTime = totalRealTime;
             ElapsedRealTime = elapsedRealTime;
-            TotalGameTime = totalGameTime;
             ElapsedGameTime = elapsedGameTime;
         }
 
         public TimeSpan ElapsedGameTime { get; private set; }
         public TimeSpan ElapsedRealTime { get; private set; }
-        public TimeSpan TotalGameTime { get; private set; }
-        public TimeSpan TotalRealTime { get; private set; }
     }
 
     public class GraphicsDeviceManager : IGraphicsDeviceService

@@ -6,7 +6,7 @@ using Microsoft.Xna.Framework.Storage;
 
 namespace Microsoft.Xna.Framework.GamerServices
 {
-    public enum MessageBoxIcon { None = 0, Error = 1, Warning = 2, Alert = 3 }
+    public enum MessageBoxIcon { Warning = 2 }
 
     public class GamerPrivileges
     {
@@ -28,7 +28,6 @@ namespace Microsoft.Xna.Framework.GamerServices
 
         internal SignedInGamer(string gamertag) { Gamertag = gamertag; }
         public bool IsGuest { get { return false; } }
-        public PlayerIndex PlayerIndex { get { return PlayerIndex.One; } }
         public GamerPrivileges Privileges { get { return privileges; } }
     }
 
@@ -38,13 +37,11 @@ namespace Microsoft.Xna.Framework.GamerServices
 
         internal SignedInGamerCollection() { }
         public SignedInGamer this[PlayerIndex index] { get { return index == PlayerIndex.One ? padOne : null; } }
-        public int Count { get { return 1; } }
     }
 
     public static class GamerServicesDispatcher
     {
-        public static bool IsInitialized { get; private set; }
-        public static void Initialize(IServiceProvider serviceProvider) { IsInitialized = true; }
+        public static void Initialize(IServiceProvider serviceProvider) { }
 
         /// <summary>
         /// Closes whatever the Guide showed before the last update (what the frame that calls it

@@ -3,14 +3,12 @@ using System;
 
 namespace Microsoft.Xna.Framework.Graphics
 {
-    public struct Color : IEquatable<Color>
+    public struct Color
     {
         public Color(byte r, byte g, byte b) : this(r, g, b, 255) { }
         public Color(byte r, byte g, byte b, byte a) : this() { R = r; G = g; B = b; A = a; }
         public Color(float r, float g, float b) : this(r, g, b, 1f) { }
         public Color(float r, float g, float b, float a) : this(ToByte(r), ToByte(g), ToByte(b), ToByte(a)) { }
-        public Color(Vector3 vector) : this(vector.X, vector.Y, vector.Z, 1f) { }
-        public Color(Vector4 vector) : this(vector.X, vector.Y, vector.Z, vector.W) { }
 
         public byte R { get; set; }
         public byte G { get; set; }
@@ -35,12 +33,5 @@ namespace Microsoft.Xna.Framework.Graphics
         {
             return (byte)Math.Round(Math.Clamp(value, 0f, 1f) * 255f);
         }
-
-        public bool Equals(Color other) { return R == other.R && G == other.G && B == other.B && A == other.A; }
-        public override bool Equals(object obj) { return obj is Color && Equals((Color)obj); }
-        public override int GetHashCode() { return (A << 24) | (R << 16) | (G << 8) | B; }
-        public static bool operator ==(Color a, Color b) { return a.Equals(b); }
-        public static bool operator !=(Color a, Color b) { return !a.Equals(b); }
-        public override string ToString() { return "{R:" + R + " G:" + G + " B:" + B + " A:" + A + "}"; }
     }
 }

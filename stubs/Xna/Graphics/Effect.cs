@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 
 namespace Microsoft.Xna.Framework.Graphics
 {
@@ -15,16 +16,9 @@ namespace Microsoft.Xna.Framework.Graphics
             CurrentTechnique = Techniques[0];
         }
 
-        protected Effect(GraphicsDevice graphicsDevice, Effect cloneSource) : base(graphicsDevice)
+        protected Effect(GraphicsDevice graphicsDevice, Effect cloneSource)
+            : this(graphicsDevice, cloneSource.Parameters.Select(p => p.Clone()), cloneSource.Techniques.Select(t => t.Clone()))
         {
-            List<EffectParameter> parameters = new List<EffectParameter>();
-            foreach (EffectParameter p in cloneSource.Parameters)
-                parameters.Add(p.Clone());
-            List<EffectTechnique> techniques = new List<EffectTechnique>();
-            foreach (EffectTechnique t in cloneSource.Techniques)
-                techniques.Add(t.Clone());
-            Parameters = new EffectParameterCollection(parameters);
-            Techniques = new EffectTechniqueCollection(techniques);
             CurrentTechnique = Techniques[cloneSource.CurrentTechnique.Name] ?? Techniques[0];
         }
 
@@ -33,7 +27,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public EffectTechnique CurrentTechnique { get; set; }
 
         public void Begin() { }
-        public void Begin(SaveStateMode saveStateMode) { }
         public void End() { }
         public void CommitChanges() { }
 
@@ -81,16 +74,7 @@ namespace Microsoft.Xna.Framework.Graphics
         internal EffectParameterCollection(IList<EffectParameter> list) : base(list) { }
 
         // Null for a name the effect does not declare, as in XNA.
-        public EffectParameter this[string name]
-        {
-            get
-            {
-                foreach (EffectParameter p in this)
-                    if (p.Name == name)
-                        return p;
-                return null;
-            }
-        }
+        public EffectParameter this[string name] { get { return this.FirstOrDefault(p => p.Name == name); } }
     }
 
     public sealed class EffectTechnique
@@ -120,16 +104,7 @@ namespace Microsoft.Xna.Framework.Graphics
     {
         internal EffectTechniqueCollection(IList<EffectTechnique> list) : base(list) { }
 
-        public EffectTechnique this[string name]
-        {
-            get
-            {
-                foreach (EffectTechnique t in this)
-                    if (t.Name == name)
-                        return t;
-                return null;
-            }
-        }
+        public EffectTechnique this[string name] { get { return this.FirstOrDefault(t => t.Name == name); } }
     }
 
     public sealed class EffectPass
@@ -157,13 +132,6 @@ namespace Microsoft.Xna.Framework.Graphics
             EmissiveColor = Vector3.Zero;
         }
 
-        protected BasicEffect(GraphicsDevice device, BasicEffect clone) : base(device, clone)
-        {
-            LightingEnabled = clone.LightingEnabled;
-            TextureEnabled = clone.TextureEnabled;
-            VertexColorEnabled = clone.VertexColorEnabled;
-        }
-
         public Matrix World { get { return (Matrix)Parameters["World"].Value; } set { Parameters["World"].SetValue(value); } }
         public Matrix View { get { return (Matrix)Parameters["View"].Value; } set { Parameters["View"].SetValue(value); } }
         public Matrix Projection { get { return (Matrix)Parameters["Projection"].Value; } set { Parameters["Projection"].SetValue(value); } }
@@ -176,7 +144,5 @@ namespace Microsoft.Xna.Framework.Graphics
 
         // XNA also sets up a three-light rig; the stand-in only keeps that lighting is on.
         public void EnableDefaultLighting() { LightingEnabled = true; }
-
-        public override Effect Clone(GraphicsDevice device) { return new BasicEffect(device, this); }
     }
 }

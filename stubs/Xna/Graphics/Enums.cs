@@ -3,17 +3,17 @@ using System;
 
 namespace Microsoft.Xna.Framework.Graphics
 {
-    public enum Blend { Zero = 1, One, SourceColor, InverseSourceColor, SourceAlpha, InverseSourceAlpha, DestinationAlpha, InverseDestinationAlpha, DestinationColor, InverseDestinationColor }
-    public enum BlendFunction { Add = 1, Subtract, ReverseSubtract, Min, Max }
-    public enum CompareFunction { Never = 1, Less, Equal, LessEqual, Greater, NotEqual, GreaterEqual, Always }
-    public enum PrimitiveType { PointList = 1, LineList, LineStrip, TriangleList, TriangleStrip, TriangleFan }
-    public enum SurfaceFormat { Unknown = -1, Color = 1, Bgr32, Rgba32, Single, HalfVector4, Vector4 }
-    public enum SpriteBlendMode { None, AlphaBlend, Additive }
-    public enum SpriteSortMode { Deferred, Immediate, Texture, BackToFront, FrontToBack }
+    public enum Blend { Zero = 1, One = 2, SourceAlpha = 5, InverseSourceAlpha = 6 }
+    public enum BlendFunction { Add = 1 }
+    public enum CompareFunction { Greater = 5, Always = 8 }
+    public enum PrimitiveType { PointList = 1, LineList, LineStrip, TriangleList, TriangleStrip }
+    public enum SurfaceFormat { Color = 1 }
+    public enum SpriteBlendMode { None, AlphaBlend }
+    public enum SpriteSortMode { Deferred, Immediate, BackToFront = 3, FrontToBack }
     public enum SaveStateMode { None, SaveState }
-    [Flags] public enum SpriteEffects { None = 0, FlipHorizontally = 1, FlipVertically = 256 }
+    public enum SpriteEffects { None = 0 }
     [Flags] public enum BufferUsage { None = 0, WriteOnly = 8 }
-    public enum VertexElementFormat { Single, Vector2, Vector3, Vector4, Color }
+    public enum VertexElementFormat { Single, Vector2, Vector3, Color = 4 }
     public enum VertexElementMethod { Default }
-    public enum VertexElementUsage { Position, BlendWeight, BlendIndices, Normal, PointSize, TextureCoordinate, Tangent, Binormal, TessellateFactor, Color = 10, Fog, Depth, Sample }
+    public enum VertexElementUsage { Position, Normal = 3, TextureCoordinate = 5, Color = 10 }
 }

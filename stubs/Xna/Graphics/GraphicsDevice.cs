@@ -8,10 +8,8 @@ namespace Microsoft.Xna.Framework.Graphics
         GraphicsDevice GraphicsDevice { get; }
     }
 
-    public class GraphicsDevice : IDisposable
+    public class GraphicsDevice
     {
-        readonly RenderTarget[] renderTargets = new RenderTarget[4];
-
         internal GraphicsDevice(int width, int height)
         {
             PresentationParameters = new PresentationParameters();
@@ -26,7 +24,7 @@ namespace Microsoft.Xna.Framework.Graphics
             PresentationParameters.BackBufferWidth = width;
             PresentationParameters.BackBufferHeight = height;
             Viewport = new Viewport { Width = width, Height = height, MaxDepth = 1f };
-            DepthStencilBuffer = new DepthStencilBuffer(this, width, height);
+            DepthStencilBuffer = new DepthStencilBuffer(this);
         }
 
         public Viewport Viewport { get; set; }
@@ -48,12 +46,9 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public void DrawUserIndexedPrimitives<T>(PrimitiveType primitiveType, T[] vertexData, int vertexOffset, int numVertices, int[] indexData, int indexOffset, int primitiveCount) where T : struct { }
 
-        public void DrawUserIndexedPrimitives<T>(PrimitiveType primitiveType, T[] vertexData, int vertexOffset, int numVertices, short[] indexData, int indexOffset, int primitiveCount) where T : struct { }
-
         // As in XNA, setting render target 0 resets the viewport to the target's size (or the back buffer's).
         public void SetRenderTarget(int renderTargetIndex, RenderTarget2D renderTarget)
         {
-            renderTargets[renderTargetIndex] = renderTarget;
             if (renderTargetIndex == 0)
             {
                 Viewport = renderTarget == null
@@ -62,11 +57,7 @@ namespace Microsoft.Xna.Framework.Graphics
             }
         }
 
-        public RenderTarget GetRenderTarget(int renderTargetIndex) { return renderTargets[renderTargetIndex]; }
-
         public void ResolveBackBuffer(ResolveTexture2D resolveTarget) { }
-
-        public void Dispose() { }
     }
 
     public struct Viewport
@@ -77,7 +68,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public int Height { get; set; }
         public float MinDepth { get; set; }
         public float MaxDepth { get; set; }
-        public float AspectRatio { get { return Height == 0 ? 0f : (float)Width / Height; } }
 
         public Vector3 Project(Vector3 source, Matrix projection, Matrix view, Matrix world)
         {
@@ -124,16 +114,7 @@ namespace Microsoft.Xna.Framework.Graphics
     public sealed class VertexStream
     {
         internal VertexStream() { }
-        public VertexBuffer VertexBuffer { get; private set; }
-        public int OffsetInBytes { get; private set; }
-        public int VertexStride { get; private set; }
-
-        public void SetSource(VertexBuffer vb, int offsetInBytes, int vertexStride)
-        {
-            VertexBuffer = vb;
-            OffsetInBytes = offsetInBytes;
-            VertexStride = vertexStride;
-        }
+        public void SetSource(VertexBuffer vb, int offsetInBytes, int vertexStride) { }
     }
 
     public sealed class VertexStreamCollection

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 
 namespace Microsoft.Xna.Framework.Graphics
 {
@@ -11,13 +12,11 @@ namespace Microsoft.Xna.Framework.Graphics
         {
             Bones = new ModelBoneCollection(bones);
             Meshes = new ModelMeshCollection(meshes);
-            Root = bones.Count > 0 ? bones[0] : null;
             Tag = tag;
         }
 
         public ModelBoneCollection Bones { get; private set; }
         public ModelMeshCollection Meshes { get; private set; }
-        public ModelBone Root { get; private set; }
         public object Tag { get; set; }
 
         // Bones come parent first, so each absolute transform is the bone's transform times its parent's absolute one.
@@ -60,37 +59,22 @@ namespace Microsoft.Xna.Framework.Graphics
         // Throws KeyNotFoundException for a name no bone has, as in XNA.
         public ModelBone this[string boneName]
         {
-            get
-            {
-                foreach (ModelBone b in this)
-                    if (b.Name == boneName)
-                        return b;
-                throw new KeyNotFoundException("No bone named " + boneName + ".");
-            }
+            get { return this.FirstOrDefault(b => b.Name == boneName) ?? throw new KeyNotFoundException("No bone named " + boneName + "."); }
         }
     }
 
     public sealed class ModelMesh
     {
-        internal ModelMesh(string name, ModelBone parentBone, BoundingSphere boundingSphere, List<ModelMeshPart> parts)
+        internal ModelMesh(ModelBone parentBone, BoundingSphere boundingSphere, Effect effect)
         {
-            Name = name;
             ParentBone = parentBone;
             BoundingSphere = boundingSphere;
-            MeshParts = new ModelMeshPartCollection(parts);
-            List<Effect> effects = new List<Effect>();
-            foreach (ModelMeshPart part in parts)
-                if (!effects.Contains(part.Effect))
-                    effects.Add(part.Effect);
-            Effects = new ModelEffectCollection(effects);
+            Effects = new ModelEffectCollection(new[] { effect });
         }
 
-        public string Name { get; private set; }
         public ModelBone ParentBone { get; private set; }
         public BoundingSphere BoundingSphere { get; private set; }
-        public ModelMeshPartCollection MeshParts { get; private set; }
         public ModelEffectCollection Effects { get; private set; }
-        public object Tag { get; set; }
 
         public void Draw() { }
     }
@@ -98,25 +82,6 @@ namespace Microsoft.Xna.Framework.Graphics
     public sealed class ModelMeshCollection : ReadOnlyCollection<ModelMesh>
     {
         internal ModelMeshCollection(IList<ModelMesh> list) : base(list) { }
-    }
-
-    public sealed class ModelMeshPart
-    {
-        internal ModelMeshPart(Effect effect, int numVertices, int primitiveCount)
-        {
-            Effect = effect;
-            NumVertices = numVertices;
-            PrimitiveCount = primitiveCount;
-        }
-
-        public Effect Effect { get; private set; }
-        public int NumVertices { get; private set; }
-        public int PrimitiveCount { get; private set; }
-    }
-
-    public sealed class ModelMeshPartCollection : ReadOnlyCollection<ModelMeshPart>
-    {
-        internal ModelMeshPartCollection(IList<ModelMeshPart> list) : base(list) { }
     }
 
     public sealed class ModelEffectCollection : ReadOnlyCollection<Effect>

@@ -6,7 +6,8 @@ namespace Microsoft.Xna.Framework.Graphics
 {
     public sealed class SpriteFont
     {
-        readonly float size;
+        readonly float size, spacing;
+        readonly int lineSpacing;
         readonly List<int[]> regions;
         readonly char? defaultCharacter;
 
@@ -16,12 +17,9 @@ namespace Microsoft.Xna.Framework.Graphics
             this.size = size;
             this.regions = regions;
             this.defaultCharacter = defaultCharacter;
-            Spacing = spacing;
-            LineSpacing = (int)Math.Ceiling(size * 1.5f);
+            this.spacing = spacing;
+            lineSpacing = (int)Math.Ceiling(size * 1.5f);
         }
-
-        public int LineSpacing { get; set; }
-        public float Spacing { get; set; }
 
         // Each character is 0.6 * Size wide plus Spacing; the longest line gives the width, the line count the height.
         public Vector2 MeasureString(string text)
@@ -35,7 +33,7 @@ namespace Microsoft.Xna.Framework.Graphics
             int longest = 0;
             foreach (string line in lines)
                 longest = Math.Max(longest, line.Length);
-            return new Vector2(longest * (size * 0.6f + Spacing), lines.Length * LineSpacing);
+            return new Vector2(longest * (size * 0.6f + spacing), lines.Length * lineSpacing);
         }
 
         internal void CheckCharacters(string text)

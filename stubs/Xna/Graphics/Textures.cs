@@ -7,8 +7,7 @@ namespace Microsoft.Xna.Framework.Graphics
     {
         protected GraphicsResource(GraphicsDevice graphicsDevice) { GraphicsDevice = graphicsDevice; }
         public GraphicsDevice GraphicsDevice { get; private set; }
-        public bool IsDisposed { get; private set; }
-        public void Dispose() { IsDisposed = true; }
+        public void Dispose() { }
     }
 
     public abstract class Texture : GraphicsResource
@@ -18,7 +17,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class Texture2D : Texture
     {
-        public Texture2D(GraphicsDevice graphicsDevice, int width, int height) : base(graphicsDevice)
+        internal Texture2D(GraphicsDevice graphicsDevice, int width, int height) : base(graphicsDevice)
         {
             Width = width;
             Height = height;
@@ -30,8 +29,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class TextureCube : Texture
     {
-        internal TextureCube(GraphicsDevice graphicsDevice, int size) : base(graphicsDevice) { Size = size; }
-        public int Size { get; private set; }
+        internal TextureCube(GraphicsDevice graphicsDevice) : base(graphicsDevice) { }
     }
 
     public class ResolveTexture2D : Texture2D
@@ -67,13 +65,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class DepthStencilBuffer : GraphicsResource
     {
-        internal DepthStencilBuffer(GraphicsDevice graphicsDevice, int width, int height) : base(graphicsDevice)
-        {
-            Width = width;
-            Height = height;
-        }
-
-        public int Width { get; private set; }
-        public int Height { get; private set; }
+        internal DepthStencilBuffer(GraphicsDevice graphicsDevice) : base(graphicsDevice) { }
     }
 }

@@ -5,12 +5,7 @@ namespace Microsoft.Xna.Framework.Graphics
 {
     public class VertexBuffer : GraphicsResource
     {
-        public VertexBuffer(GraphicsDevice graphicsDevice, int sizeInBytes, BufferUsage usage) : base(graphicsDevice)
-        {
-            SizeInBytes = sizeInBytes;
-        }
-
-        public int SizeInBytes { get; private set; }
+        public VertexBuffer(GraphicsDevice graphicsDevice, int sizeInBytes, BufferUsage usage) : base(graphicsDevice) { }
         public void SetData<T>(T[] data) where T : struct { }
     }
 
@@ -22,35 +17,12 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class VertexDeclaration : GraphicsResource
     {
-        readonly VertexElement[] elements;
-
-        public VertexDeclaration(GraphicsDevice graphicsDevice, VertexElement[] elements) : base(graphicsDevice)
-        {
-            this.elements = (VertexElement[])elements.Clone();
-        }
-
-        public VertexElement[] GetVertexElements() { return (VertexElement[])elements.Clone(); }
+        public VertexDeclaration(GraphicsDevice graphicsDevice, VertexElement[] elements) : base(graphicsDevice) { }
     }
 
     public struct VertexElement
     {
-        public VertexElement(short stream, short offset, VertexElementFormat elementFormat, VertexElementMethod elementMethod, VertexElementUsage elementUsage, byte usageIndex)
-            : this()
-        {
-            Stream = stream;
-            Offset = offset;
-            VertexElementFormat = elementFormat;
-            VertexElementMethod = elementMethod;
-            VertexElementUsage = elementUsage;
-            UsageIndex = usageIndex;
-        }
-
-        public short Stream { get; set; }
-        public short Offset { get; set; }
-        public VertexElementFormat VertexElementFormat { get; set; }
-        public VertexElementMethod VertexElementMethod { get; set; }
-        public VertexElementUsage VertexElementUsage { get; set; }
-        public byte UsageIndex { get; set; }
+        public VertexElement(short stream, short offset, VertexElementFormat elementFormat, VertexElementMethod elementMethod, VertexElementUsage elementUsage, byte usageIndex) { }
     }
 
     public struct VertexPositionColor
@@ -74,14 +46,10 @@ namespace Microsoft.Xna.Framework.Graphics
         public Vector3 Position;
         public Vector2 TextureCoordinate;
 
-        public VertexPositionTexture(Vector3 position, Vector2 textureCoordinate) { Position = position; TextureCoordinate = textureCoordinate; }
-
         public static readonly VertexElement[] VertexElements =
         {
             new VertexElement(0, 0, VertexElementFormat.Vector3, VertexElementMethod.Default, VertexElementUsage.Position, 0),
             new VertexElement(0, 12, VertexElementFormat.Vector2, VertexElementMethod.Default, VertexElementUsage.TextureCoordinate, 0)
         };
-
-        public static int SizeInBytes { get { return 20; } }
     }
 }

@@ -20,19 +20,12 @@ namespace Microsoft.Xna.Framework.Input
         LeftThumbstickUp = 268435456, LeftThumbstickDown = 536870912, LeftThumbstickRight = 1073741824,
     }
 
+    // The keys the game reads and those a person may type on an input line (see InputLines).
     public enum Keys
     {
-        None = 0, Back = 8, Tab = 9, Enter = 13, Pause = 19, CapsLock = 20, Escape = 27, Space = 32,
-        PageUp = 33, PageDown = 34, End = 35, Home = 36, Left = 37, Up = 38, Right = 39, Down = 40,
-        Insert = 45, Delete = 46,
+        Back = 8, Tab = 9, Enter = 13, Escape = 27, Space = 32, Left = 37, Up = 38, Right = 39, Down = 40,
         D0 = 48, D1, D2, D3, D4, D5, D6, D7, D8, D9,
         A = 65, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        NumPad0 = 96, NumPad1, NumPad2, NumPad3, NumPad4, NumPad5, NumPad6, NumPad7, NumPad8, NumPad9,
-        Multiply = 106, Add = 107, Subtract = 109, Decimal = 110, Divide = 111,
-        F1 = 112, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        LeftShift = 160, RightShift = 161, LeftControl = 162, RightControl = 163, LeftAlt = 164, RightAlt = 165,
-        OemSemicolon = 186, OemPlus = 187, OemComma = 188, OemMinus = 189, OemPeriod = 190,
-        OemQuestion = 191, OemTilde = 192, OemOpenBrackets = 219, OemPipe = 220, OemCloseBrackets = 221, OemQuotes = 222,
     }
 
     static class Flag
@@ -51,11 +44,8 @@ namespace Microsoft.Xna.Framework.Input
         public ButtonState Y { get { return Flag.Of(held, Buttons.Y); } }
         public ButtonState Back { get { return Flag.Of(held, Buttons.Back); } }
         public ButtonState Start { get { return Flag.Of(held, Buttons.Start); } }
-        public ButtonState BigButton { get { return Flag.Of(held, Buttons.BigButton); } }
         public ButtonState LeftShoulder { get { return Flag.Of(held, Buttons.LeftShoulder); } }
         public ButtonState RightShoulder { get { return Flag.Of(held, Buttons.RightShoulder); } }
-        public ButtonState LeftStick { get { return Flag.Of(held, Buttons.LeftStick); } }
-        public ButtonState RightStick { get { return Flag.Of(held, Buttons.RightStick); } }
     }
 
     public struct GamePadDPad
@@ -71,7 +61,7 @@ namespace Microsoft.Xna.Framework.Input
     public struct GamePadThumbSticks
     {
         readonly Vector2 left, right;
-        public GamePadThumbSticks(Vector2 leftThumbstick, Vector2 rightThumbstick) { left = leftThumbstick; right = rightThumbstick; }
+        internal GamePadThumbSticks(Vector2 leftThumbstick, Vector2 rightThumbstick) { left = leftThumbstick; right = rightThumbstick; }
         public Vector2 Left { get { return left; } }
         public Vector2 Right { get { return right; } }
     }
@@ -79,7 +69,7 @@ namespace Microsoft.Xna.Framework.Input
     public struct GamePadTriggers
     {
         readonly float left, right;
-        public GamePadTriggers(float leftTrigger, float rightTrigger) { left = leftTrigger; right = rightTrigger; }
+        internal GamePadTriggers(float leftTrigger, float rightTrigger) { left = leftTrigger; right = rightTrigger; }
         public float Left { get { return left; } }
         public float Right { get { return right; } }
     }
@@ -131,10 +121,9 @@ namespace Microsoft.Xna.Framework.Input
     public struct KeyboardState
     {
         readonly Keys[] keys;
-        public KeyboardState(params Keys[] keys) { this.keys = keys; }
+        internal KeyboardState(Keys[] keys) { this.keys = keys; }
         public bool IsKeyDown(Keys key) { return keys != null && Array.IndexOf(keys, key) >= 0; }
         public bool IsKeyUp(Keys key) { return !IsKeyDown(key); }
-        public Keys[] GetPressedKeys() { return keys == null ? new Keys[0] : (Keys[])keys.Clone(); }
     }
 
     public static class Keyboard

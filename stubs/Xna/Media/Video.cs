@@ -5,7 +5,7 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace Microsoft.Xna.Framework.Media
 {
-    public enum MediaState { Stopped, Playing, Paused }
+    public enum MediaState { Stopped, Playing }
 
     public sealed class Video
     {
@@ -21,14 +21,12 @@ namespace Microsoft.Xna.Framework.Media
         public TimeSpan Duration { get; private set; }
     }
 
-    public sealed class VideoPlayer : IDisposable
+    public sealed class VideoPlayer
     {
         readonly Stopwatch clock = new Stopwatch();
+        Video video;
         Texture2D texture;
         bool playing;
-
-        public Video Video { get; private set; }
-        public bool IsLooped { get; set; }
 
         public MediaState State
         {
@@ -36,7 +34,7 @@ namespace Microsoft.Xna.Framework.Media
             {
                 if (!playing)
                     return MediaState.Stopped;
-                if (!IsLooped && clock.Elapsed >= Video.Duration)
+                if (clock.Elapsed >= video.Duration)
                 {
                     playing = false;
                     clock.Reset();
@@ -50,7 +48,7 @@ namespace Microsoft.Xna.Framework.Media
         {
             if (video == null)
                 throw new ArgumentNullException("video");
-            Video = video;
+            this.video = video;
             texture = new Texture2D(null, video.Width, video.Height);
             playing = true;
             clock.Restart();
@@ -65,11 +63,9 @@ namespace Microsoft.Xna.Framework.Media
         // A blank frame of the video's size.
         public Texture2D GetTexture()
         {
-            if (Video == null)
+            if (video == null)
                 throw new InvalidOperationException("No video has been played.");
             return texture;
         }
-
-        public void Dispose() { Stop(); }
     }
 }

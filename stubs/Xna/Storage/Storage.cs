@@ -20,12 +20,9 @@ namespace Microsoft.Xna.Framework.Storage
                 root = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "SavedGames");
             Path = System.IO.Path.Combine(root, titleName);
             Directory.CreateDirectory(Path);
-            TitleName = titleName;
         }
 
         public string Path { get; private set; }
-        public string TitleName { get; private set; }
-        public bool IsDisposed { get; private set; }
-        public void Dispose() { IsDisposed = true; }
+        public void Dispose() { }
     }
 }
