@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using ProjectIsagoras;
 using ProjectIsagoras.Source.Estados;
@@ -42,6 +43,30 @@ namespace ProjectIsagoras.Tests
             game.Press("Start");
             game.TickUntil(() => cGameParams.estado_menu.estado_actual == MenuState.MAIN, 600);
             game.Ticks(30);
+            return game;
+        }
+
+        /// <summary>
+        /// From the main menu (a new game started at it when none is given): new game, easy or
+        /// hard, two hands, and the level 1 loading screen once the level is loaded.
+        /// </summary>
+        public static Game1 LoadLevel1(Game1 game = null, bool hard = false)
+        {
+            game = game ?? StartAtMainMenu();
+            game.Press("A");
+            game.TickUntil(() => cGameParams.estado_menu.estado_actual == MenuState.SELECCION_DIFICULTAD, 600);
+            game.Ticks(30);
+            if (hard)
+            {
+                InputLines.Apply("LeftThumbstickDown");
+                game.Ticks(12);
+                InputLines.Apply("");
+            }
+            game.Press("A");
+            game.TickUntil(() => cGameParams.estado_menu.estado_actual == MenuState.SELECCION_CONTROL, 600);
+            game.Ticks(30);
+            game.Press("A");
+            game.TickUntil(() => TextScreen.LastFrame.EndsWith("continue"), 600);
             return game;
         }
 

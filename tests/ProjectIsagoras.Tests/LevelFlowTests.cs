@@ -35,15 +35,7 @@ namespace ProjectIsagoras.Tests
         /// <summary>New game, easy, two hands, and A on the loading screen: level 1 with player one flown in.</summary>
         static Game1 StartLevel1(Game1 game = null)
         {
-            game = game ?? GameHarness.StartAtMainMenu();
-            game.Press("A");
-            game.TickUntil(() => Menu == MenuState.SELECCION_DIFICULTAD, 600);
-            game.Ticks(30);
-            game.Press("A");
-            game.TickUntil(() => Menu == MenuState.SELECCION_CONTROL, 600);
-            game.Ticks(30);
-            game.Press("A");
-            game.TickUntil(() => TextScreen.LastFrame.EndsWith("continue"), 600);
+            game = GameHarness.LoadLevel1(game);
             game.Press("A", 1);
             Assert.Equal(GameState.PLAYING, Game);
             game.TickUntil(() => cGameParams.player1.player_state == PlayerState.NORMAL

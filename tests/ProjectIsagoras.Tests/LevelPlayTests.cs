@@ -21,29 +21,11 @@ namespace ProjectIsagoras.Tests
         static cPlayer P2 { get { return cGameParams.player2; } }
         static PlayState Play { get { return cGameParams.estado_partida.estado_actual; } }
 
-        /// <summary>New game (easy, or hard), two-hands control, on the level 1 loading screen once loaded.</summary>
-        static Game1 LoadLevel1(bool hard = false)
-        {
-            Game1 game = GameHarness.StartAtMainMenu();
-            game.Press("A");
-            game.TickUntil(() => cGameParams.estado_menu.estado_actual == MenuState.SELECCION_DIFICULTAD, 600);
-            game.Ticks(30);
-            if (hard)
-            {
-                Hold(game, "LeftThumbstickDown", 12);
-            }
-            game.Press("A");
-            game.TickUntil(() => cGameParams.estado_menu.estado_actual == MenuState.SELECCION_CONTROL, 600);
-            game.Ticks(30);
-            game.Press("A");
-            game.TickUntil(() => TextScreen.LastFrame.EndsWith("continue"), 600);
-            return game;
-        }
 
         /// <summary>Level 1 started with A, player one past the fly-in (INVULNERABLE).</summary>
         static Game1 StartLevel1(bool hard = false)
         {
-            Game1 game = LoadLevel1(hard);
+            Game1 game = GameHarness.LoadLevel1(hard: hard);
             game.Press("A", 1);
             game.TickUntil(() => P1.player_state == PlayerState.INVULNERABLE, 3 * Second);
             return game;
@@ -66,7 +48,7 @@ namespace ProjectIsagoras.Tests
         [Fact]
         public void TheLoadingScreenShowsTheLevelAndAStartsItWithTheShipFlyingIn()
         {
-            Game1 game = LoadLevel1();
+            Game1 game = GameHarness.LoadLevel1();
             string text = TextScreen.LastFrame;
             Assert.Contains("The enemy fleet has reached the coast.", text);
             Assert.Contains("Level 1 | Mother | Earth | continue", text);

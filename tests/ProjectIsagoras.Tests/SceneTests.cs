@@ -15,20 +15,6 @@ namespace ProjectIsagoras.Tests
         /// <summary>The game's frame time: whole milliseconds of a 1/60 s step.</summary>
         const float Frame = 0.016f;
 
-        static Game1 LoadLevel1()
-        {
-            Game1 game = GameHarness.StartAtMainMenu();
-            game.Press("A");
-            game.TickUntil(() => cGameParams.estado_menu.estado_actual == MenuState.SELECCION_DIFICULTAD, 600);
-            game.Ticks(30);
-            game.Press("A");
-            game.TickUntil(() => cGameParams.estado_menu.estado_actual == MenuState.SELECCION_CONTROL, 600);
-            game.Ticks(30);
-            game.Press("A");
-            game.TickUntil(() => TextScreen.LastFrame.EndsWith("continue"), 600);
-            return game;
-        }
-
         /// <summary>update_NORMAL's order for the parts under test.</summary>
         static void Normal(float seconds)
         {
@@ -43,18 +29,6 @@ namespace ProjectIsagoras.Tests
             }
         }
 
-        /// <summary>update_CINEMATIC's order.</summary>
-        static void Cinematic(float seconds)
-        {
-            for (float t = 0; t < seconds; t += Frame)
-            {
-                cGameParams.cinematicasManager.update(Frame);
-                cGameParams.escenario.updateScroll(Frame);
-                cGameParams.particleManager.update(Frame);
-                cGameParams.explosionManager.update(Frame);
-            }
-        }
-
         /// <summary>The text of one frame with the conversation drawn as render_NORMAL draws it.</summary>
         static string Dialogue(Game1 game)
         {
@@ -66,7 +40,7 @@ namespace ProjectIsagoras.Tests
         [Fact]
         public void AShipShotUntilItsLifeRunsOutScoresForTheShooterAndLeavesWithAnExplosion()
         {
-            LoadLevel1();
+            GameHarness.LoadLevel1();
             // squadrons.xml: the first squadron appears at scroll 60 (25 a second); enemigo01 has 5 lives (game.xml).
             Normal(2.5f);
             cSquadronIsagoras squadron = Assert.Single(cGameParams.squadrons.squadrons_activos);
@@ -90,7 +64,7 @@ namespace ProjectIsagoras.Tests
         [Fact]
         public void AConversationStartsWhenTheScrollPassesItsPosAndEndsAfterItsLines()
         {
-            Game1 game = LoadLevel1();
+            Game1 game = GameHarness.LoadLevel1();
             // conversations.xml: at pos 100, Isagoras then Base, 3 s each.
             Normal(3.9f);
             Assert.True(cGameParams.escenario.getScrollPos() < 100);
@@ -113,24 +87,23 @@ namespace ProjectIsagoras.Tests
         [Fact]
         public void ARealTimeCinematicPlaysItsTwoCameraShotsThenEnds()
         {
-            LoadLevel1();
-            // acts.xml: at pos 520 a cinematic of two 4 s shots, then a video at 700.
-            Normal(20.7f);
-            Assert.Equal(PlayState.NORMAL, cGameParams.estado_partida.estado_actual);
-            Normal(0.2f);
-            Assert.Equal(PlayState.CINEMATIC, cGameParams.estado_partida.estado_actual);
+            Game1 game = GameHarness.LoadLevel1();
+            game.Press("A", 1);
+            // acts.xml: at pos 520 (20,8 s) a cinematic of two 4 s shots, then a video at 700.
+            game.TickUntil(() => cGameParams.estado_partida.estado_actual == PlayState.CINEMATIC, 2000);
+            Assert.InRange(cGameParams.escenario.getScrollPos(), 520, 522);
 
-            Cinematic(3.8f);
+            game.Ticks(238);
             Assert.Equal(new Vector3(0, 600, -3500), cGameParams.camera.posicion);
-            Cinematic(0.4f);
+            game.Ticks(25);
             Assert.Equal(new Vector3(3000, 1500, 1500), cGameParams.camera.posicion);
-            Cinematic(3.6f);
+            game.Ticks(225);
             Assert.Equal(PlayState.CINEMATIC, cGameParams.estado_partida.estado_actual);
-            Cinematic(0.4f);
+            game.Ticks(25);
             Assert.Equal(PlayState.NORMAL, cGameParams.estado_partida.estado_actual);
 
             // Done for good: play goes on past its pos without starting it again.
-            Normal(1f);
+            game.Ticks(60);
             Assert.Equal(PlayState.NORMAL, cGameParams.estado_partida.estado_actual);
             Assert.False(cGameParams.cinematicasManager.End);
         }

@@ -74,15 +74,7 @@ namespace ProjectIsagoras.Tests
         [Fact]
         public void LevelMusicMovesFromItsIntroToItsBodyWhenTheIntroEnds()
         {
-            Game1 game = GameHarness.StartAtMainMenu();
-            game.Press("A");
-            game.TickUntil(() => cGameParams.estado_menu.estado_actual == MenuState.SELECCION_DIFICULTAD, 600);
-            game.Ticks(30);
-            game.Press("A");
-            game.TickUntil(() => cGameParams.estado_menu.estado_actual == MenuState.SELECCION_CONTROL, 600);
-            game.Ticks(30);
-            game.Press("A");
-            game.TickUntil(() => TextScreen.LastFrame.EndsWith("continue"), 600);
+            Game1 game = GameHarness.LoadLevel1();
             game.Press("A", 1);
             Assert.Equal(GameState.PLAYING, cGameParams.estado_juego.estado_actual);
             // game.xml: level 1 plays intro_level_1, then level_1 (Sound Bank.xsb: the intro lasts 4 s).
