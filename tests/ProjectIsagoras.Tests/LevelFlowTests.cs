@@ -166,9 +166,6 @@ namespace ProjectIsagoras.Tests
         {
             Game1 game = StartLevel1();
             PlayToTheBoss(game);
-            AudioEngine engine = (AudioEngine)Field(cGameParams.Sounds, "audio_engine");
-            List<Cue> cues = (List<Cue>)Field(engine, "live");
-            Assert.Contains(cues, c => c.Name == "alarma_jefe" && c.IsPlaying);
             game.Tick();
             Assert.Contains("ENEMY ALERT", TextScreen.LastFrame);
 

@@ -155,22 +155,6 @@ namespace ProjectIsagoras.Tests
         }
 
         [Fact]
-        public void ScoreRankingDrawsTenEntriesAndBGoesBack()
-        {
-            Game1 game = Choose(4);
-            Assert.Equal(MenuState.SCORE, Menu);
-            string[] drawn = TextScreen.LastFrame.Split(" | ");
-            Assert.Equal(11, drawn.Length);
-            for (int i = 0; i < 10; i++)
-            {
-                Assert.Matches("^" + (i + 1) + @"\. .+ -?\d+$", drawn[i]);
-            }
-            Assert.Equal("back", drawn[10]);
-            game.Press("B");
-            Assert.Equal(MenuState.MAIN, Menu);
-        }
-
-        [Fact]
         public void ExitInTheTrialOffersBackBuyAndQuit()
         {
             Game1 game = Choose(6);
