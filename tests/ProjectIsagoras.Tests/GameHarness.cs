@@ -58,9 +58,7 @@ namespace ProjectIsagoras.Tests
             game.Ticks(30);
             if (hard)
             {
-                InputLines.Apply("LeftThumbstickDown");
-                game.Ticks(12);
-                InputLines.Apply("");
+                game.Hold("LeftThumbstickDown", 12);
             }
             game.Press("A");
             game.TickUntil(() => cGameParams.estado_menu.estado_actual == MenuState.SELECCION_CONTROL, 600);
@@ -96,12 +94,18 @@ namespace ProjectIsagoras.Tests
             Assert.True(done(), "state not reached");
         }
 
+        /// <summary>Holds what the line says (a stick, say) for the frames given, then lets go.</summary>
+        public static void Hold(this Game1 game, string line, int ticks)
+        {
+            InputLines.Apply(line);
+            game.Ticks(ticks);
+            InputLines.Apply("");
+        }
+
         /// <summary>Holds what the line says for a few frames, lets go, and lets the game act on it.</summary>
         public static void Press(this Game1 game, string line, int after = 40)
         {
-            InputLines.Apply(line);
-            game.Ticks(4);
-            InputLines.Apply("");
+            game.Hold(line, 4);
             game.Ticks(after);
         }
     }

@@ -31,13 +31,6 @@ namespace ProjectIsagoras.Tests
             return game;
         }
 
-        static void Hold(Game1 game, string line, int ticks)
-        {
-            InputLines.Apply(line);
-            game.Ticks(ticks);
-            InputLines.Apply("");
-        }
-
         /// <summary>Player shots in flight (cProyectiles keeps them in a private list).</summary>
         static int ShotsInFlight()
         {
@@ -82,13 +75,13 @@ namespace ProjectIsagoras.Tests
         {
             Game1 game = StartLevel1();
             Vector3 start = P1.posicion;
-            Hold(game, "LeftThumbstickRight", 5);
+            game.Hold("LeftThumbstickRight", 5);
             Assert.True(P1.posicion.X < start.X - 100, "stick right moves X down");
-            Hold(game, "LeftThumbstickLeft", 5);
+            game.Hold("LeftThumbstickLeft", 5);
             Assert.InRange(P1.posicion.X, start.X - 1, start.X + 1);
-            Hold(game, "LeftThumbstickUp", 5);
+            game.Hold("LeftThumbstickUp", 5);
             Assert.True(P1.posicion.Z > start.Z + 100, "stick up moves Z up");
-            Hold(game, "LeftThumbstickDown", 5);
+            game.Hold("LeftThumbstickDown", 5);
             Assert.InRange(P1.posicion.Z, start.Z - 1, start.Z + 1);
 
             // squadrons.xml: the first squadron comes in at scroll 60, ships at X 600 and 900.
@@ -98,7 +91,7 @@ namespace ProjectIsagoras.Tests
             Assert.Equal(900, right.posicion.X);
 
             // Line up under the ship at X 900 and hold the trigger until it comes into range.
-            Hold(game, "LeftThumbstickLeft", 2);
+            game.Hold("LeftThumbstickLeft", 2);
             Assert.InRange(P1.posicion.X, 890, 920);
             Assert.Equal(0, P1.Puntos);
             InputLines.Apply("RightTrigger");
@@ -206,9 +199,9 @@ namespace ProjectIsagoras.Tests
             Assert.Equal(PlayerState.INACTIVO, P2.player_state);
             Assert.Contains("two hands control | one hand control", TextScreen.LastFrame);
 
-            Hold(game, "2:LeftThumbstickRight", 10);
+            game.Hold("2:LeftThumbstickRight", 10);
             Assert.Equal(TipoControl.ONE_HAND, P2.tipo_control);
-            Hold(game, "2:LeftThumbstickLeft", 10);
+            game.Hold("2:LeftThumbstickLeft", 10);
             Assert.Equal(TipoControl.TWO_HANDS, P2.tipo_control);
             Assert.Equal(PlayerState.INACTIVO, P2.player_state);
 
@@ -226,13 +219,13 @@ namespace ProjectIsagoras.Tests
             Assert.Equal(ColorDisparo.COLOR_2, P2.color_disparo);
 
             // Closing in: both get the fused shot.
-            Hold(game, "LeftThumbstickRight 2:LeftThumbstickLeft", 25);
+            game.Hold("LeftThumbstickRight 2:LeftThumbstickLeft", 25);
             game.Ticks(1);
             Assert.InRange(Vector3.Distance(P1.posicion, P2.posicion), 0f, 600f);
             Assert.Equal(ColorDisparo.COLOR_FUSION, P1.color_disparo);
             Assert.Equal(ColorDisparo.COLOR_FUSION, P2.color_disparo);
 
-            Hold(game, "LeftThumbstickLeft 2:LeftThumbstickRight", 25);
+            game.Hold("LeftThumbstickLeft 2:LeftThumbstickRight", 25);
             game.Ticks(1);
             Assert.Equal(ColorDisparo.COLOR_1, P1.color_disparo);
             Assert.Equal(ColorDisparo.COLOR_2, P2.color_disparo);

@@ -20,9 +20,7 @@ namespace ProjectIsagoras.Tests
         /// <summary>Holds a stick line long enough for one step of the menus' 0.15 s repeat.</summary>
         static void Hold(Game1 game, string line)
         {
-            InputLines.Apply(line);
-            game.Ticks(12);
-            InputLines.Apply("");
+            game.Hold(line, 12);
             game.Ticks(1);
         }
 
