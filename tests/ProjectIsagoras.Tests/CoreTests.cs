@@ -1,5 +1,6 @@
 using System.Xml;
 using Microsoft.Xna.Framework;
+using ProjectIsagoras.Source.Boss;
 using ProjectIsagoras.Source.Mayas;
 using Xunit;
 
@@ -56,6 +57,23 @@ namespace ProjectIsagoras.Tests
             status = curves.update(zigzag, ref start, 12f);
             Assert.Equal(new Vector3(100, 200, 300 - 9000), status.pos, new Vector3Comparer());
             Assert.True(status.end);
+        }
+
+        [Fact]
+        public void TurnsBackwardsRunAtAnEvenPaceWithinEachTurn()
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml("<transformacionVueltas sentido_rotacion=\"0 -1 0\" tiempoDeVuelta=\"1\" vueltas=\"2\"/>");
+            cTransformacionVueltas vueltas = new cTransformacionVueltas();
+            vueltas.loadXml(doc.DocumentElement);
+            Vector3 rotacion = Vector3.Zero;
+            vueltas.update(ref rotacion, 0f);
+
+            // A quarter into the second turn: a turn and a quarter backwards.
+            vueltas.update(ref rotacion, 1.25f);
+            Assert.Equal(-2.5f * MathHelper.Pi, rotacion.Y, 3);
+            vueltas.update(ref rotacion, 5f);
+            Assert.Equal(-4f * MathHelper.Pi, rotacion.Y, 3);
         }
 
         [Fact]

@@ -48,6 +48,24 @@ namespace ProjectIsagoras.Tests
         }
 
         [Fact]
+        public void ScoresReadWhileASaveRewritesTheFileAreTheSavedOnes()
+        {
+            GameHarness.StartAtMainMenu(saveRoot: NewSaveRoot());
+            string[] names;
+            int[] scores;
+            cGameParams.storage.save_score("Bea", 8000);
+            WaitForRankingWith("Bea", out names, out scores);
+
+            // Each save of the top level rewrites the whole file on its own thread.
+            for (int i = 0; i < 200; i++)
+            {
+                cGameParams.storage.save_top_level(1);
+                cGameParams.storage.get_score(out names, out scores);
+                Assert.Contains("Bea", names);
+            }
+        }
+
+        [Fact]
         public void WithoutAProfileOnPlayerOnesPadNoScoreIsSaved()
         {
             string root = NewSaveRoot();

@@ -188,12 +188,9 @@ namespace ProjectIsagoras.Source.Armas
             // would be NaN.
             v.Normalize();
             float angle;
-            // Atan only covers half a turn, so 180 is added when Z is positive to reach the other
-            // half; the result is in [0, 360), matching angleToDirection.
-            if (v.Z > 0)
-                angle = MathHelper.ToDegrees((float)(Math.Atan(v.X / v.Z))) + 180;
-            else
-                angle = MathHelper.ToDegrees((float)(Math.Atan(v.X / v.Z)));
+            // Atan2 covers the whole turn, a zero Z included (90 along -X, 270 along +X); the
+            // result is in [0, 360), matching angleToDirection.
+            angle = MathHelper.ToDegrees((float)(Math.Atan2(-v.X, -v.Z)));
 
             if (angle >= 0) return angle;
 

@@ -241,6 +241,8 @@ namespace ProjectIsagoras.Source.AtaquesEspeciales
                 posicion_relativa.Y = float.Parse(split[1], cGameParams.floatParser);
                 posicion_relativa.Z = float.Parse(split[2], cGameParams.floatParser);
             }
+            stream.Close();
+            stream.Dispose();
 
             // Curve keys are added on every load; loading twice adds duplicate keys.
             vibracion_mando.Keys.Add(new CurveKey(0, .2f));

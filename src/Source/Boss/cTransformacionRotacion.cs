@@ -50,9 +50,9 @@ namespace ProjectIsagoras.Source.Boss
         }
 
         /// <summary>
-        /// Adds one full turn to the target when that makes the distance shorter. Example: start
-        /// 6.1 rad, target 0.2: 0.2+2π is about 6.48, a turn of 0.38 instead of 5.9. It never
-        /// subtracts a turn, so only this direction is shortened.
+        /// Adds or subtracts one full turn to the target when that makes the distance shorter.
+        /// Example: start 6.1 rad, target 0.2: 0.2+2π is about 6.48, a turn of 0.38 instead of 5.9;
+        /// start 0.2, target 6.1: 6.1-2π is about -0.18, a turn of 0.38 the other way.
         /// </summary>
         private float anguloMasCorto(float angulo_destino, float angulo_inicio)
         {
@@ -63,6 +63,10 @@ namespace ProjectIsagoras.Source.Boss
             {
                 return angulo_destino + quadreAngle;
 
+            }
+            if (System.Math.Abs(angulo_destino - quadreAngle - angulo_inicio) < System.Math.Abs(angulo_destino - angulo_inicio))
+            {
+                return angulo_destino - quadreAngle;
             }
             return angulo_destino;
         }

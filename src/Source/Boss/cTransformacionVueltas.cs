@@ -47,14 +47,14 @@ namespace ProjectIsagoras.Source.Boss
             {
 
                 // Key i sits at i turns along the axis, scaled by the direction, so -1 turns
-                // backwards and 0.5 half a turn per key. Example: 3 turns, 1 s each, gives keys at
-                // 1, 2 and 3 s.
+                // backwards and 0.5 half a turn per key; the tangents take the same scale, so each
+                // turn runs at an even pace. Example: 3 turns, 1 s each, gives keys at 1, 2 and 3 s.
                 if (sentido_rotacion.X != 0)
-                    curv_rotX.Keys.Add(new CurveKey(i * tiempoDeVuelta, rotacion_inicial.X + (i * quadreAngle * sentido_rotacion.X), quadreAngle, rotacion_total, CurveContinuity.Smooth));
+                    curv_rotX.Keys.Add(new CurveKey(i * tiempoDeVuelta, rotacion_inicial.X + (i * quadreAngle * sentido_rotacion.X), quadreAngle * sentido_rotacion.X, rotacion_total * sentido_rotacion.X, CurveContinuity.Smooth));
                 if (sentido_rotacion.Y != 0)
-                    curv_rotY.Keys.Add(new CurveKey(i * tiempoDeVuelta, rotacion_inicial.Y + (i * quadreAngle * sentido_rotacion.Y), quadreAngle, rotacion_total, CurveContinuity.Smooth));
+                    curv_rotY.Keys.Add(new CurveKey(i * tiempoDeVuelta, rotacion_inicial.Y + (i * quadreAngle * sentido_rotacion.Y), quadreAngle * sentido_rotacion.Y, rotacion_total * sentido_rotacion.Y, CurveContinuity.Smooth));
                 if (sentido_rotacion.Z != 0)
-                    curv_rotZ.Keys.Add(new CurveKey(i * tiempoDeVuelta, rotacion_inicial.Z + (i * quadreAngle * sentido_rotacion.Z), quadreAngle, rotacion_total, CurveContinuity.Smooth));
+                    curv_rotZ.Keys.Add(new CurveKey(i * tiempoDeVuelta, rotacion_inicial.Z + (i * quadreAngle * sentido_rotacion.Z), quadreAngle * sentido_rotacion.Z, rotacion_total * sentido_rotacion.Z, CurveContinuity.Smooth));
             }
             // After the last turn the angle is held instead of looping.
             curv_rotX.PostLoop = CurveLoopType.Constant;

@@ -32,7 +32,7 @@ namespace ProjectIsagoras.Source.Cinematicas
 
         /// <summary>
         /// The sound timer is seeded here because loadXML only sets the visual range. With r in
-        /// [0,1), r*0.1 + (0.2-0.1) gives a first sound delay between 0.1 and 0.2 seconds.
+        /// [0,1), r*(0.2-0.1) + 0.1 gives a first sound delay between 0.1 and 0.2 seconds.
         /// </summary>
         public cCinematicaExplosion()
         {
@@ -40,7 +40,7 @@ namespace ProjectIsagoras.Source.Cinematicas
             dir = Vector3.UnitZ;
             frecuencia_s_max = 0.2f;
             frecuencia_s_min = 0.1f;
-            freqSonido = (float)((cGameParams.random.NextDouble() * frecuencia_s_min) + ((frecuencia_s_max - frecuencia_s_min)));
+            freqSonido = (float)((cGameParams.random.NextDouble() * (frecuencia_s_max - frecuencia_s_min)) + frecuencia_s_min);
         }
 
         /// <summary>
@@ -84,9 +84,9 @@ namespace ProjectIsagoras.Source.Cinematicas
                     giveMeAPosition(ref pos);
                     cGameParams.explosionManager.addBigExplosionWithoutSound(ref pos);
                     current_time = 0;
-                    // The delay is r*frecuencia_min + (frecuencia_max - frecuencia_min). With min
-                    // 0.2 and max 0.5, it lands between 0.3 and 0.5 seconds.
-                    freqExplosion = (float)((cGameParams.random.NextDouble() * frecuencia_min) + ((frecuencia_max - frecuencia_min)));
+                    // The delay is r*(frecuencia_max - frecuencia_min) + frecuencia_min. With min
+                    // 0.2 and max 0.5, it lands between 0.2 and 0.5 seconds.
+                    freqExplosion = (float)((cGameParams.random.NextDouble() * (frecuencia_max - frecuencia_min)) + frecuencia_min);
                 }
 
                 current_time_sonid += elapsed;
@@ -95,7 +95,7 @@ namespace ProjectIsagoras.Source.Cinematicas
                     giveMeAPosition(ref pos);
                     cGameParams.explosionManager.addBigExplosion(ref pos);
                     current_time_sonid = 0;
-                    freqSonido = (float)((cGameParams.random.NextDouble() * frecuencia_s_min) + ((frecuencia_s_max - frecuencia_s_min)));
+                    freqSonido = (float)((cGameParams.random.NextDouble() * (frecuencia_s_max - frecuencia_s_min)) + frecuencia_s_min);
                 }
 
 
@@ -118,7 +118,7 @@ namespace ProjectIsagoras.Source.Cinematicas
             radio = float.Parse(nodo.GetAttribute("radio"), cGameParams.floatParser);
             distancia = float.Parse(nodo.GetAttribute("distancia"), cGameParams.floatParser);
 
-            freqExplosion = (float)((cGameParams.random.NextDouble() * frecuencia_min) + ((frecuencia_max - frecuencia_min)));
+            freqExplosion = (float)((cGameParams.random.NextDouble() * (frecuencia_max - frecuencia_min)) + frecuencia_min);
             
         }
 

@@ -51,6 +51,11 @@ namespace ProjectIsagoras.Source.Cinematicas
             }
             // Checked after the skip so a stopped video always ends the cinematic.
             end = (reproductor.State == MediaState.Stopped) ? true : end;
+            // The manager drops an ended cinematic, so its player is released here.
+            if (end)
+            {
+                reproductor.Dispose();
+            }
 
             return end;
         }

@@ -34,9 +34,11 @@ namespace ProjectIsagoras.Source.Data
             }
             System.Threading.Thread td = new System.Threading.Thread(delegate()
             {
+                System.Threading.Monitor.Enter(this);
                 string[] data = GetSavedData();
                 // The default LastAct of -1 means no level reached.
                 cGameParams.TOP_LEVEL = int.Parse(data[N_score].Split('@')[1]);
+                System.Threading.Monitor.Exit(this);
             });
             td.Start();
         }
@@ -65,7 +67,8 @@ namespace ProjectIsagoras.Source.Data
             {
                 return;
             }
-            // Saves wait for each other, so a second score save while one is pending is kept.
+            // Saves and reads wait for each other, so a second score save while one is pending is
+            // kept and no read finds the file half written.
             System.Threading.Thread td = new System.Threading.Thread(delegate()
             {
                 System.Threading.Monitor.Enter(this);
@@ -125,7 +128,9 @@ namespace ProjectIsagoras.Source.Data
         {
             names = new string[N_score];
             scores = new int[N_score];
+            System.Threading.Monitor.Enter(this);
             string[] data = GetSavedData();
+            System.Threading.Monitor.Exit(this);
             for (int i = 0; i < N_score; i++)
             {
                 string[] dato = data[i].Split('@');
@@ -161,7 +166,8 @@ namespace ProjectIsagoras.Source.Data
             }
 
             // The device is taken lazily, once the selector opened by initialization has
-            // completed.
+            // completed. The worker threads and get_score hold this object's monitor, so only one of
+            // them ends the selector.
             if (result != null && result.IsCompleted)
             {
                 device = Guide.EndShowStorageDeviceSelector(result);

@@ -122,9 +122,9 @@ namespace ProjectIsagoras.Source.Escuadrones
                                 // Example: a move of (+1,0) gives acos(0)=pi/2 and a yaw of -pi/2.
                                 float newRotacion = ((direccion.X - down.X > 0) ? -1 : 1) * angle;
 
-                                // A ship that did not move this frame keeps the previous yaw
-                                // instead of taking NaN.
-                                if (float.IsNaN(newRotacion)) newRotacion = anguloRotacionAnterior;
+                                // A ship that did not move this frame keeps its own yaw instead
+                                // of taking NaN.
+                                if (float.IsNaN(newRotacion)) newRotacion = ships[i].rotacion.Y;
                                 
                                 ships[i].rotacion.Y = newRotacion;
 
@@ -141,7 +141,7 @@ namespace ProjectIsagoras.Source.Escuadrones
                         if (compute_matrix)
                         {
                             // The rebuild runs only when rotation changed. The order here is
-                            // Z*Y*X, while loadXML builds the initial matrix as X*Y*Z.
+                            // Z*Y*X, the same as the initial matrix built in loadXML.
                             ships[i].M_rotacion = Matrix.CreateRotationZ(ships[i].rotacion.Z) * Matrix.CreateRotationY(ships[i].rotacion.Y) * Matrix.CreateRotationX(ships[i].rotacion.X);                        
                         }
 
@@ -467,7 +467,7 @@ namespace ProjectIsagoras.Source.Escuadrones
                     ship.rotacion.Z = MathHelper.ToRadians(float.Parse(rot_inicial_cache[2], cGameParams.floatParser));
                     // M_rotacion is set only when a start rotation is given; otherwise it keeps
                     // the value the ship is created with.
-                    ship.M_rotacion = Matrix.CreateRotationX(ship.rotacion.X)*Matrix.CreateRotationY(ship.rotacion.Y) * Matrix.CreateRotationZ(ship.rotacion.Z);
+                    ship.M_rotacion = Matrix.CreateRotationZ(ship.rotacion.Z) * Matrix.CreateRotationY(ship.rotacion.Y) * Matrix.CreateRotationX(ship.rotacion.X);
                 }
 
                 pos_escuadron = shipXML.GetAttribute("posicion_escuadron");

@@ -196,6 +196,7 @@ namespace ProjectIsagoras.Source.Menus
 			cGameParams.Sounds.PlaySound("back_menu");
 			cGameParams.estado_menu.setEstado(MenuState.SELECCION_DIFICULTAD);
 			this.timeToNext = _timeToNext;
+			this.controlAsignado = false;
 		}
 
 

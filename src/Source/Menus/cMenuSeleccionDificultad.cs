@@ -201,6 +201,7 @@ namespace ProjectIsagoras.Source.Menus
 			cGameParams.Sounds.PlaySound("back_menu");
 			cGameParams.estado_menu.setEstado(MenuState.MAIN);
 			this.timeToNext = _timeToNext;
+			this.dificultadAsignado = false;
 		}
 
 

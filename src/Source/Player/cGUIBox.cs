@@ -204,8 +204,10 @@ namespace ProjectIsagoras.Source.Player
             width_barra_D = (int)(size_x_vida * life_percentage);
 
             // Eases towards the target: each frame keeps 90% of the current width and adds 10% of
-            // the target, so a drop from 240 to 144 first lands at 230.
-            life_barra.Width = (int)(life_barra.Width * 0.9f + width_barra_D * time_to_change);
+            // the target, so a drop from 240 to 144 first lands at 230. A growing bar is rounded
+            // up, so its last sub-pixel steps still reach the target.
+            float width = life_barra.Width * 0.9f + width_barra_D * time_to_change;
+            life_barra.Width = (int)((width_barra_D > life_barra.Width) ? System.Math.Ceiling(width) : width);
         }
         /// <summary>
         /// Método que gestiona el comportamiento del modo de control

@@ -141,16 +141,15 @@ namespace ProjectIsagoras.Source.Terreno
 
 
             //Creación de los índices
-            short[] indices = new short[(WaterSize - 1) * (WaterSize - 1) * 6];
+            short[] indices = new short[WaterSize * WaterSize * 6];
 
             index = 0;
-            // Loops stop at WaterSize-1, so cells are built only for the first WaterSize-1 rows
-            // and columns of quads; the draw call count in render uses the same (WaterSize-1)^2*2
-            // triangles.
-            for (int row = 0; row < WaterSize - 1; row++)
+            // One cell for each of the WaterSize rows and columns of quads; the draw call count in
+            // render uses the same WaterSize^2*2 triangles.
+            for (int row = 0; row < WaterSize; row++)
             {
 
-                for (short col = 0; col < WaterSize - 1; col++)
+                for (short col = 0; col < WaterSize; col++)
                 {
                     // Stride between rows is WaterSize+1, the vertex count per row; each quad
                     // becomes two triangles sharing the diagonal col+1/row and col/row+1.
@@ -165,7 +164,7 @@ namespace ProjectIsagoras.Source.Terreno
 
             indexCount = indices.Length - 2;
             iBuffer = new IndexBuffer(device, typeof(short),
-                           (WaterSize - 1) * (WaterSize - 1) * 6, BufferUsage.WriteOnly);
+                           WaterSize * WaterSize * 6, BufferUsage.WriteOnly);
             iBuffer.SetData(indices);
         }
 
@@ -357,7 +356,7 @@ namespace ProjectIsagoras.Source.Terreno
                 pass.Begin();
                 // Triangle count must agree with the index buffer built in generateVertices.
                 device.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0, vertexsCount,
-                                              0, (WaterSize - 1) * (WaterSize - 1) * 2);
+                                              0, WaterSize * WaterSize * 2);
                 pass.End();
             }
             effect.End();

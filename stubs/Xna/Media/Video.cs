@@ -21,7 +21,7 @@ namespace Microsoft.Xna.Framework.Media
         public TimeSpan Duration { get; private set; }
     }
 
-    public sealed class VideoPlayer
+    public sealed class VideoPlayer : IDisposable
     {
         readonly Stopwatch clock = new Stopwatch();
         Video video;
@@ -59,6 +59,8 @@ namespace Microsoft.Xna.Framework.Media
             playing = false;
             clock.Reset();
         }
+
+        public void Dispose() { Stop(); }
 
         // A blank frame of the video's size.
         public Texture2D GetTexture()

@@ -181,11 +181,11 @@ namespace ProjectIsagoras.Source.Efectos.Bloom
         void DrawFullscreenQuad(Texture2D texture, int width, int height,
                                 Effect effect, IntermediateBuffer currentBuffer)
         {
-            // Blending is off so each quad overwrites its target. In Deferred mode the quad is
-            // only drawn at End, so the effect pass must be begun after Begin and stay active
-            // until after End.
+            // Blending is off so each quad overwrites its target. In Immediate mode the quad is
+            // drawn at once with the batch's states set at Begin, so the effect pass begun after
+            // Begin is the shader it is drawn with.
             cGameParams.sb.Begin(SpriteBlendMode.None,
-                         SpriteSortMode.Deferred,
+                         SpriteSortMode.Immediate,
                          SaveStateMode.None);
             // Stages later than ShowBuffer are drawn as a plain copy, which relies on the enum's
             // declaration order. For example, with ShowBuffer = PreBloom the blur and combine
@@ -201,8 +201,7 @@ namespace ProjectIsagoras.Source.Efectos.Bloom
             cGameParams.sb.End();
 
 
-            // Ended only after sb.End, because the deferred batch is flushed there while the pass
-            // is still active.
+            // Ended only after sb.End, once the batch has finished drawing with the pass.
             if (showBuffer >= currentBuffer)
             {
                 // End the custom effect.

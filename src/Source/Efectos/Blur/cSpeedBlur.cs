@@ -45,41 +45,21 @@ namespace ProjectIsagoras.Source.Efectos.Blur
         //Buscar punto de interseccion con margenes escena
         private Vector3 point_border(ref Ray ray)
         {
-            // The margin planes are tried in a fixed order and the first one the ray hits wins, so
-            // reordering them changes which border is chosen.
+            // Every margin plane is tried and the nearest hit wins, since that is where the ray
+            // leaves the scene.
             Vector3 point = new Vector3();
-            Plane a = ProjectIsagoras.cGameParams.camera.margenes_escena.TOP;
+            ProjectIsagoras.cCamera.MargenesEscena m = ProjectIsagoras.cGameParams.camera.margenes_escena;
             float? interseccion = null;
-            ray.Intersects(ref a, out interseccion);
-            if (interseccion == null)
+            foreach (Plane plano in new Plane[] { m.TOP, m.RIGHT, m.BOTTOM, m.LEFT, m.UP, m.DOWN })
             {
-                a = ProjectIsagoras.cGameParams.camera.margenes_escena.RIGHT;
-                ray.Intersects(ref a, out interseccion);
-                if (interseccion == null)
-                {
-                    a = ProjectIsagoras.cGameParams.camera.margenes_escena.BOTTOM;
-                    ray.Intersects(ref a, out interseccion);
-                    if (interseccion == null)
-                    {
-                        a = ProjectIsagoras.cGameParams.camera.margenes_escena.LEFT;
-                        ray.Intersects(ref a, out interseccion);
-                        if (interseccion == null)
-                        {
-                            a = ProjectIsagoras.cGameParams.camera.margenes_escena.UP;
-                            ray.Intersects(ref a, out interseccion);
-                            if (interseccion == null)
-                            {
-                                a = ProjectIsagoras.cGameParams.camera.margenes_escena.DOWN;
-                                ray.Intersects(ref a, out interseccion);
-                            }
-                        }
-                    }
-                }
+                Plane a = plano;
+                float? distancia;
+                ray.Intersects(ref a, out distancia);
+                if (distancia != null && (interseccion == null || distancia < interseccion))
+                    interseccion = distancia;
             }
-            // If none of the six planes is hit, interseccion is still null and .Value throws. The
-            // point is the ray origin plus direction times distance only when the origin is the
-            // world origin, since the origin is not added here.
-            point = ray.Direction * interseccion.Value;
+            // If none of the six planes is hit, interseccion is still null and .Value throws.
+            point = ray.Position + ray.Direction * interseccion.Value;
             return point;
         }
 
@@ -119,8 +99,8 @@ namespace ProjectIsagoras.Source.Efectos.Blur
         {
             effect.Begin();
             // SpriteBlendMode.None overwrites the screen with the blurred copy instead of blending
-            // over it.
-            ProjectIsagoras.cGameParams.sb.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+            // over it; Immediate draws the quad inside the pass, with the blur shader.
+            ProjectIsagoras.cGameParams.sb.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
 
             foreach (EffectPass pass in effect.CurrentTechnique.Passes)
             {
