@@ -98,6 +98,8 @@ namespace ProjectIsagoras
                 cGameParams.graphics.PreferredBackBufferHeight = cGameParams.height;
                 cGameParams.graphics.IsFullScreen = ("yes" == nodeActual.GetAttribute("fullscreen"));
             }
+            stream.Close();
+            stream.Dispose();
 
             //Es aqui para intentar que solo sobrecargue la primera vez
             cGameParams.graphics.ApplyChanges();

@@ -107,6 +107,7 @@ namespace ProjectIsagoras
         float currentTime=0;
 
         VertexDeclaration quad_vertex_decl;
+        VertexDeclaration point_vertex_decl;
         BasicEffect quad_effect;
 
         VertexPositionTexture[] vertices = new VertexPositionTexture[4];
@@ -163,6 +164,7 @@ namespace ProjectIsagoras
             texturas_proyectil[(int)TexturaProyectil.PLASMA_ROJO] = cGameParams.content.Load<Texture2D>("Content/textures/PlasmaRed");
 
             quad_vertex_decl = new VertexDeclaration(device, VertexPositionTexture.VertexElements);
+            point_vertex_decl = new VertexDeclaration(device, VertexPositionColor.VertexElements);
 
             // Unit quad in the XZ plane. The world matrix scales it to proyectil_scale_player
             // around the shot position.
@@ -217,7 +219,7 @@ namespace ProjectIsagoras
                 pointSpriteEffect.Parameters["time"].SetValue(currentTime);
 
 
-                device.VertexDeclaration = new VertexDeclaration(device, VertexPositionColor.VertexElements);
+                device.VertexDeclaration = point_vertex_decl;
 
                 pointSpriteEffect.Begin();
                 pointSpriteEffect.CurrentTechnique.Passes[0].Begin();
@@ -405,6 +407,7 @@ namespace ProjectIsagoras
 
         public void update(float elapsed)
         {
+            currentTime += elapsed;
             update_player_disapros(elapsed);
             update_enemies_disparos(elapsed);
         }

@@ -92,6 +92,7 @@ namespace ProjectIsagoras
                 loadCurve((XmlElement)bloqueNodoMundos[i]);
             }
 
+            sr.Close();
             sr = File.OpenRead("Content/GameElements/shipMovements.xml");
             xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;

@@ -59,6 +59,8 @@ namespace ProjectIsagoras
 
        
         bool p1_start_pressed, p2_start_pressed;
+        /// <summary>The pad on which each player's Start was pressed, the one its release is awaited on.</summary>
+        PlayerIndex p1_start_pad, p2_start_pad;
 
         #region Constructor
         public cGameManager()
@@ -398,18 +400,20 @@ namespace ProjectIsagoras
             if (cGameParams.player2.player_state == PlayerState.INACTIVO)
             {
                 // All four pads are scanned, skipping the pad already owned by the other player. A
-                // player joins on the release of Start, not the press. The loop breaks as soon as
-                // a pad is pressed, so the release is seen on a later frame.
+                // player joins on the release of Start, not the press, on the pad that pressed it.
+                // The loop breaks as soon as a pad is pressed, so the release is seen on a later
+                // frame.
                 for (c = PlayerIndex.One; c <= PlayerIndex.Four; c++)
                 {
                     if (GamePad.GetState(c).Buttons.Start == ButtonState.Pressed && c != cGameParams.player1.player_index)
                     {
                        
                         this.p2_start_pressed = true;
+                        this.p2_start_pad = c;
                         break;
                     }
                     if (GamePad.GetState(c).Buttons.Start == ButtonState.Released &&
-                        c != cGameParams.player1.player_index && this.p2_start_pressed == true)
+                        c == this.p2_start_pad && this.p2_start_pressed == true)
                     {
                         
                         this.p2_start_pressed = false;
@@ -433,10 +437,11 @@ namespace ProjectIsagoras
                         c != cGameParams.player2.player_index)
                     {
                         this.p1_start_pressed = true;
+                        this.p1_start_pad = c;
                         break;
                     }
                     if (GamePad.GetState(c).Buttons.Start == ButtonState.Released &&
-                        c != cGameParams.player2.player_index && this.p1_start_pressed == true)
+                        c == this.p1_start_pad && this.p1_start_pressed == true)
                     {
                         this.p1_start_pressed = false;
                         cGameParams.player1.player_index = c;

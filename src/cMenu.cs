@@ -51,7 +51,7 @@ namespace ProjectIsagoras
             public void update(float elapsed)
             {
                 vida += elapsed;
-                pos.X += (int)Math.Sin(vida) * oscilacion;
+                pos.X += (float)Math.Sin(vida) * oscilacion;
                 // Speed is applied per call and not scaled by elapsed, so the drift rate follows
                 // the update rate.
                 pos.Y -= vel;

@@ -325,10 +325,8 @@ namespace ProjectIsagoras {
                         }
                     }
 
-                    // Specials need at least one unit and the NORMAL state. Both KAME and BULLET
-                    // are checked in the same frame and each takes one unit, so holding both can
-                    // take two, and the first one changes the state the second sees only through
-                    // setEstado.
+                    // Specials need at least one unit and the NORMAL state. KAME is checked first;
+                    // BULLET only when KAME was not pressed, so one check spends one unit.
                     if (this.UnidadesAtaquesEspeciales > 0 && cGameParams.estado_partida.estado_actual == PlayState.NORMAL) {
                         if (Keyboard.GetState().IsKeyDown(Keys.K) || gamepad1.Buttons.RightShoulder == ButtonState.Pressed) {
                             cGameParams.kame.activeKame(num_player, this.player_index);
@@ -339,7 +337,7 @@ namespace ProjectIsagoras {
 
                         }
 
-                        if (Keyboard.GetState().IsKeyDown(Keys.B) || gamepad1.Buttons.LeftShoulder == ButtonState.Pressed) {
+                        else if (Keyboard.GetState().IsKeyDown(Keys.B) || gamepad1.Buttons.LeftShoulder == ButtonState.Pressed) {
                             //activar el especial nivel BULLET
                             cGameParams.estado_partida.setEstado(PlayState.BULLET);
                             this.UnidadesAtaquesEspeciales -= 1;

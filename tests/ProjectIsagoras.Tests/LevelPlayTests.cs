@@ -194,19 +194,20 @@ namespace ProjectIsagoras.Tests
             Assert.Equal(ColorDisparo.COLOR_FUSION, P1.color_disparo);
             Assert.Contains("press START", TextScreen.LastFrame);
 
-            game.Press("2:Start", 1);
-            Assert.Equal(PlayerIndex.Two, P2.player_index);
+            // Pad three, past pad two that stays idle.
+            game.Press("3:Start", 1);
+            Assert.Equal(PlayerIndex.Three, P2.player_index);
             Assert.Equal(PlayerState.INACTIVO, P2.player_state);
             Assert.Contains("two hands control | one hand control", TextScreen.LastFrame);
 
-            game.Hold("2:LeftThumbstickRight", 10);
+            game.Hold("3:LeftThumbstickRight", 10);
             Assert.Equal(TipoControl.ONE_HAND, P2.tipo_control);
-            game.Hold("2:LeftThumbstickLeft", 10);
+            game.Hold("3:LeftThumbstickLeft", 10);
             Assert.Equal(TipoControl.TWO_HANDS, P2.tipo_control);
             Assert.Equal(PlayerState.INACTIVO, P2.player_state);
 
             // Joining splits player one's 3 continues (1 and 2) and costs the joiner one.
-            game.Press("2:A", 1);
+            game.Press("3:A", 1);
             Assert.Equal(PlayerState.APARECIENDO, P2.player_state);
             Assert.Equal(1, P1.continues);
             Assert.Equal(1, P2.continues);
@@ -219,13 +220,13 @@ namespace ProjectIsagoras.Tests
             Assert.Equal(ColorDisparo.COLOR_2, P2.color_disparo);
 
             // Closing in: both get the fused shot.
-            game.Hold("LeftThumbstickRight 2:LeftThumbstickLeft", 25);
+            game.Hold("LeftThumbstickRight 3:LeftThumbstickLeft", 25);
             game.Ticks(1);
             Assert.InRange(Vector3.Distance(P1.posicion, P2.posicion), 0f, 600f);
             Assert.Equal(ColorDisparo.COLOR_FUSION, P1.color_disparo);
             Assert.Equal(ColorDisparo.COLOR_FUSION, P2.color_disparo);
 
-            game.Hold("LeftThumbstickLeft 2:LeftThumbstickRight", 25);
+            game.Hold("LeftThumbstickLeft 3:LeftThumbstickRight", 25);
             game.Ticks(1);
             Assert.Equal(ColorDisparo.COLOR_1, P1.color_disparo);
             Assert.Equal(ColorDisparo.COLOR_2, P2.color_disparo);
