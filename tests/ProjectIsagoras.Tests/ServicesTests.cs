@@ -63,6 +63,8 @@ namespace ProjectIsagoras.Tests
                 cGameParams.storage.get_score(out names, out scores);
                 Assert.Contains("Bea", names);
             }
+            // The last save threads finish before the next test points the saves elsewhere.
+            Thread.Sleep(1000);
         }
 
         [Fact]
