@@ -43,15 +43,12 @@ namespace ProjectIsagoras.Source.Cinematicas
             {
             
                 end =  saltado();
-                if (end)
-                {
-                    reproductor.Stop();
-                }
 
             }
             // Checked after the skip so a stopped video always ends the cinematic.
             end = (reproductor.State == MediaState.Stopped) ? true : end;
-            // The manager drops an ended cinematic, so its player is released here.
+            // The manager drops an ended cinematic, so its player is released here; that also
+            // stops a skipped video.
             if (end)
             {
                 reproductor.Dispose();

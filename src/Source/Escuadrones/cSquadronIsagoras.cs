@@ -31,10 +31,6 @@ namespace ProjectIsagoras.Source.Escuadrones
         /// </summary>
         private Vector2 down;
         private Vector2 direccion;
-        /// <summary>
-        /// Last valid yaw. It is shared by the whole formation, not stored per ship.
-        /// </summary>
-        private float anguloRotacionAnterior=0;
 
         public cSquadronIsagoras()
         {
@@ -127,8 +123,6 @@ namespace ProjectIsagoras.Source.Escuadrones
                                 if (float.IsNaN(newRotacion)) newRotacion = ships[i].rotacion.Y;
                                 
                                 ships[i].rotacion.Y = newRotacion;
-
-                                anguloRotacionAnterior = newRotacion;
 
                                 compute_matrix = true;
                             }
