@@ -592,11 +592,11 @@ namespace ProjectIsagoras
             // For the first 5 seconds of the level end, the cinematics manager is not updated and
             // the next level cannot start. The level always advances only after both the 5 seconds
             // have passed and the cinematic reports End.
-            bool update_camera = endingTime > 5f;
+            bool end_delay_passed = endingTime > 5f;
 
             cGameParams.Conversaciones.update(elapsed);
 
-            if (update_camera)
+            if (end_delay_passed)
             {
                 cGameParams.cinematicasManager.update(elapsed); 
             }
@@ -627,7 +627,7 @@ namespace ProjectIsagoras
             
             if (cGameParams.cinematicasManager.End == true)
             {
-                if (update_camera == true)
+                if (end_delay_passed == true)
                 {
                     nextLevel();
                 }
