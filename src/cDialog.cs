@@ -10,7 +10,7 @@ namespace ProjectIsagoras
     /// </summary>
     class cDialog
     {
-        private Color colorTransp=new Color((byte)255, (byte)255, (byte)255, (byte)100);
+        private Color colorTransp=new Color(255, 255, 255, 100);
         public float time;
         public string name;
         public string message;

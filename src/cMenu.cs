@@ -133,7 +133,7 @@ namespace ProjectIsagoras
                 spriteBatch.Draw(star,
                     estrellas[i].pos,
                     null,
-                    new Color((byte)0, (byte)0, (byte)0, (byte)64),
+                    new Color(0, 0, 0, 64),
                     estrellas[i].rot,
                     Vector2.Zero,
                     estrellas[i].size,
