@@ -714,7 +714,7 @@ namespace ProjectIsagoras {
                 return continues;
             }
             else {
-                continues = (int)(this.continues - 1) / 2;
+                continues = (this.continues - 1) / 2;
                 this.continues = continues;
                 return continues + 1;
             }
