@@ -52,24 +52,24 @@ namespace ProjectIsagoras
 			for (float a = 0; a <= MathHelper.TwoPi; a += step)
 				verts[i++] = new VertexPositionColor(
 				   new Vector3(
-					  (float)Math.Cos((double)a),
-					  (float)Math.Sin((double)a), 0),
+					  (float)Math.Cos(a),
+					  (float)Math.Sin(a), 0),
 					  Color.White);
 
 			// The second will be the unit circle in the xz plane.
 			for (float a = 0; a <= MathHelper.TwoPi; a += step)
 				verts[i++] = new VertexPositionColor(
-				   new Vector3((float)Math.Cos((double)a),
+				   new Vector3((float)Math.Cos(a),
 					  0,
-					  (float)Math.Sin((double)a)),
+					  (float)Math.Sin(a)),
 					  Color.White);
 
 			// And the third will be the unit circle in the yz place.
 			for (float a = 0; a <= MathHelper.TwoPi; a += step)
 				verts[i++] = new VertexPositionColor(
 				   new Vector3(0,
-					  (float)Math.Cos((double)a),
-					  (float)Math.Sin((double)a)),
+					  (float)Math.Cos(a),
+					  (float)Math.Sin(a)),
 					  Color.White);
 
 			// And create the buffer and store the verts in it.
