@@ -65,11 +65,11 @@ namespace ProjectIsagoras
 
 
         /// <summary>
-        /// Despite the name, elapsed is the curve's time position, not a frame delta.
+        /// currentTime is the curve's time position, not a frame delta.
         /// </summary>
-        public float update(int curve_type, float elapsed)
+        public float update(int curve_type, float currentTime)
         {
-            return curves[curve_type].Evaluate(elapsed);
+            return curves[curve_type].Evaluate(currentTime);
         }
 
         /// <summary>
@@ -83,13 +83,13 @@ namespace ProjectIsagoras
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
             xmlDoc.Load(sr);
-            XmlNodeList bloqueNodoMundos = xmlDoc.GetElementsByTagName("curve");
+            XmlNodeList bloqueCurves = xmlDoc.GetElementsByTagName("curve");
             // The array is sized from the number of curve elements, and each one is stored at the
             // index it was registered under.
-            curves = new Curve[bloqueNodoMundos.Count];
-            for (int i = 0; i < bloqueNodoMundos.Count; i++)
+            curves = new Curve[bloqueCurves.Count];
+            for (int i = 0; i < bloqueCurves.Count; i++)
             {
-                loadCurve((XmlElement)bloqueNodoMundos[i]);
+                loadCurve((XmlElement)bloqueCurves[i]);
             }
 
             sr.Close();
