@@ -304,7 +304,7 @@ namespace ProjectIsagoras.Source.Boss
                 {
                     // The actions are listed as ids separated by spaces, which are looked up in
                     // the dictionaries filled above.
-                    string acciones_serie = (String)acciones_bossXML[0].InnerText;
+                    string acciones_serie = acciones_bossXML[0].InnerText;
                     String[] acciones_acciones_serie = acciones_serie.Split(' ');                    
                     serie.loadAccionesBoss(acciones_acciones_serie, acciones_boss);           
                 }
@@ -316,7 +316,7 @@ namespace ProjectIsagoras.Source.Boss
 
                 foreach (XmlElement accion_componenteXML in acciones_componenteXML)
                 {
-                    accion_serie = (String)accion_componenteXML.InnerText;
+                    accion_serie = accion_componenteXML.InnerText;
                     acciones_componente_serie = accion_serie.Split(' ');
 
                     serie.loadAccionesComponentes(acciones_componente_serie, acciones_componente, accion_componenteXML.GetAttribute("componente"));
