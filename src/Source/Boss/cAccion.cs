@@ -97,8 +97,8 @@ namespace ProjectIsagoras.Source.Boss
             // GetElementsByTagName matches all descendants, not just direct children. Each element
             // fills SS or RC by its own sobreSiMismo flag. Later elements overwrite earlier ones,
             // so for the same slot Lineal beats Rotacion, which beats Vueltas.
-            var rotacionVueltasSobreSiMismo = nodo.GetElementsByTagName("transformacionVueltas");
-            foreach (XmlElement ele in rotacionVueltasSobreSiMismo)
+            var transformacionVueltas = nodo.GetElementsByTagName("transformacionVueltas");
+            foreach (XmlElement ele in transformacionVueltas)
             {
                 cTransformacionVueltas aux = new cTransformacionVueltas();
                 aux.loadXml(ele);
@@ -108,8 +108,8 @@ namespace ProjectIsagoras.Source.Boss
                     transformacionRC = aux;
             }
 
-            var rotacionSobreSiMismo = nodo.GetElementsByTagName("transformacionRotacion");
-            foreach (XmlElement ele in rotacionSobreSiMismo)
+            var transformacionRotacion = nodo.GetElementsByTagName("transformacionRotacion");
+            foreach (XmlElement ele in transformacionRotacion)
             {
                 cTransformacionRotacion aux = new cTransformacionRotacion();
                 aux.loadXml(ele);
@@ -175,18 +175,18 @@ namespace ProjectIsagoras.Source.Boss
             if (nodo.HasAttribute("cambio"))
                 permite_avance = bool.Parse(nodo.GetAttribute("cambio"));
             else permite_avance = true;
-            var rotacionVueltasSobreSiMismo = nodo.GetElementsByTagName("transformacionVueltas");
-            if (rotacionVueltasSobreSiMismo.Count > 0)
+            var transformacionVueltas = nodo.GetElementsByTagName("transformacionVueltas");
+            if (transformacionVueltas.Count > 0)
             {
                 transformacionRC = new cTransformacionVueltas();
-                transformacionRC.loadXml(rotacionVueltasSobreSiMismo[0] as XmlElement);
+                transformacionRC.loadXml(transformacionVueltas[0] as XmlElement);
             }
 
-            var rotacionSobreSiMismo = nodo.GetElementsByTagName("transformacionRotacion");
-            if (rotacionSobreSiMismo.Count > 0)
+            var transformacionRotacion = nodo.GetElementsByTagName("transformacionRotacion");
+            if (transformacionRotacion.Count > 0)
             {
                 transformacionRC = new cTransformacionRotacion();
-                transformacionRC.loadXml(rotacionSobreSiMismo[0] as XmlElement);
+                transformacionRC.loadXml(transformacionRotacion[0] as XmlElement);
             }
 
             var transformacionLineal = nodo.GetElementsByTagName("transformacionLineal");
