@@ -122,11 +122,9 @@ namespace ProjectIsagoras.Source.ENI
             impacto = null;
             bool col = false;
 
-            bool c = false;
             foreach (cENI eni in current_enis_Colisionables)
             {
-                c = eni.mesh.EC.colision(ref eni.posicion, ref box, ref eni.M_rotacion);
-                if (c)
+                if (eni.mesh.EC.colision(ref eni.posicion, ref box, ref eni.M_rotacion))
                 {
                     col = true;
                     if(!impacto.HasValue)
