@@ -19,8 +19,8 @@ namespace ProjectIsagoras.Source.Menus
 		bool izquierdaPresed;
 		bool cursorPresed;
 		bool backPressed;
-		float _derecha;
-		float _izquierda;
+		float _arriba;
+		float _abajo;
 
 
 		TipoControl opcion;
@@ -55,8 +55,8 @@ namespace ProjectIsagoras.Source.Menus
 				if (GamePad.GetState(cGameParams.player1.player_index).ThumbSticks.Left.Y>0.3f ||
 					GamePad.GetState(cGameParams.player1.player_index).ThumbSticks.Right.Y>0.3f)
 				{
-					this._derecha += elapsed;
-					if (this._derecha > time_to_change)
+					this._arriba += elapsed;
+					if (this._arriba > time_to_change)
 					{
 						// Up selects TWO_HANDS and down selects ONE_HAND, with the same 0.3
 						// threshold and 0.15 s repeat as the difficulty menu.
@@ -66,15 +66,15 @@ namespace ProjectIsagoras.Source.Menus
 							this.opcion = TipoControl.TWO_HANDS;
 						}
 
-						this._derecha = 0;
+						this._arriba = 0;
 					}
 				}
 
 				if (GamePad.GetState(cGameParams.player1.player_index).ThumbSticks.Left.Y < -0.3f ||
 					GamePad.GetState(cGameParams.player1.player_index).ThumbSticks.Right.Y < -0.3f)
 				{
-					this._izquierda += elapsed;
-					if (this._izquierda > time_to_change)
+					this._abajo += elapsed;
+					if (this._abajo > time_to_change)
 					{
 						if (this.opcion == TipoControl.TWO_HANDS)
 						{
@@ -82,7 +82,7 @@ namespace ProjectIsagoras.Source.Menus
 							this.opcion = TipoControl.ONE_HAND;
 						}
 
-						this._izquierda = 0;
+						this._abajo = 0;
 					}
 				}
 			}

@@ -20,8 +20,8 @@ namespace ProjectIsagoras.Source.Menus
 		bool cursorPresed;
 		bool backPressed;
 		
-		float _derecha;
-		float _izquierda;
+		float _arriba;
+		float _abajo;
 
 
 		DificultadType opcion;
@@ -79,8 +79,8 @@ namespace ProjectIsagoras.Source.Menus
 				if (GamePad.GetState(cGameParams.player1.player_index).ThumbSticks.Left.Y>0.3f ||
 					GamePad.GetState(cGameParams.player1.player_index).ThumbSticks.Right.Y>0.3f)
 				{
-					this._derecha += elapsed;
-					if (this._derecha > time_to_change)
+					this._arriba += elapsed;
+					if (this._arriba > time_to_change)
 					{
 						if (this.opcion == DificultadType.HARD)
 						{
@@ -90,22 +90,22 @@ namespace ProjectIsagoras.Source.Menus
 						}
 						// Resetting to zero means holding the stick steps once every 0.15 s rather
 						// than every frame.
-						this._derecha = 0;
+						this._arriba = 0;
 					}
 				}
 
 				if (GamePad.GetState(cGameParams.player1.player_index).ThumbSticks.Left.Y < -0.3f ||
 					GamePad.GetState(cGameParams.player1.player_index).ThumbSticks.Right.Y < -0.3f)
 				{
-					this._izquierda += elapsed;
-					if (this._izquierda > time_to_change)
+					this._abajo += elapsed;
+					if (this._abajo > time_to_change)
 					{
 						if (this.opcion == DificultadType.NORMAL)
 						{
 							
 							this.setDiff(DificultadType.HARD);
 						}
-						this._izquierda = 0;
+						this._abajo = 0;
 					}
 				}
 			}
