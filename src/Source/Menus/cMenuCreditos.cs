@@ -191,7 +191,7 @@ namespace ProjectIsagoras.Source.Menus
         private void draw_texto(ref List<String> t, float elapsed)
         {
             SpriteBatch sb = cGameParams.sb;
-            SpriteFont pescaMedium = cGameParams.fuentes.pescaMin;
+            SpriteFont fuente = cGameParams.fuentes.pescaMin;
             Color cColor = Color.Black;
             
             //////////////////////////////////////DRAW TEXTO
@@ -201,7 +201,7 @@ namespace ProjectIsagoras.Source.Menus
             // entries show as blank lines.
             for (; i < filas_actuales; i++)
             {
-                sb.DrawString(pescaMedium, t[i], new Vector2(550, 240 + (20 * i)), cColor);
+                sb.DrawString(fuente, t[i], new Vector2(550, 240 + (20 * i)), cColor);
             }
             if (!fin_efecto)
             {
@@ -210,7 +210,7 @@ namespace ProjectIsagoras.Source.Menus
                     // Alpha grows with the time spent on this line. Halfway, at 0.175 seconds, it
                     // is 127.
                     cColor.A = (byte)(255 * (currentElapsedLinea / timeAparecerFila));
-                    sb.DrawString(pescaMedium, t[i], new Vector2(550, 240 + (20 * i)), cColor);
+                    sb.DrawString(fuente, t[i], new Vector2(550, 240 + (20 * i)), cColor);
                 }
                 currentElapsedLinea += elapsed;
                 if (currentElapsedLinea > timeAparecerFila)

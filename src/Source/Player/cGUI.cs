@@ -55,7 +55,7 @@ namespace ProjectIsagoras.Source.Player
         {
             cGameParams.sb.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.FrontToBack, SaveStateMode.SaveState);
 
-            SpriteFont aj_font = cGameParams.fuentes.crass140;
+            SpriteFont font = cGameParams.fuentes.crass140;
             SpriteBatch sb = cGameParams.sb;
             string texto = "ENEMY ALERT";
             Vector2 pos = Vector2.Zero;
@@ -68,12 +68,12 @@ namespace ProjectIsagoras.Source.Player
                 currentElapsedBoss = 0f;
 
             boss_scale = 1;
-            pos.X = cGameParams.width / 2 - aj_font.MeasureString(texto).X / 2 * boss_scale;
-            pos.Y = cGameParams.height / 2 - aj_font.MeasureString(texto).Y / 2 * boss_scale;
+            pos.X = cGameParams.width / 2 - font.MeasureString(texto).X / 2 * boss_scale;
+            pos.Y = cGameParams.height / 2 - font.MeasureString(texto).Y / 2 * boss_scale;
             // Green swings from 0 to 165 with |sin|, pulsing red to orange about every 0.31 s (π /
             // 10).
             color.G = (byte)MathHelper.Lerp(0f, 165f, Math.Abs((float)Math.Sin(currentElapsedBoss)));
-            sb.DrawString(aj_font, texto, pos, color);
+            sb.DrawString(font, texto, pos, color);
 
             cGameParams.sb.End();
         }
