@@ -14,7 +14,7 @@ namespace ProjectIsagoras.Source.Menus
         private struct cMenuElement
         {
             public string name;
-            public string name2;
+            public string title;
             public Vector2 posicion;
         }
 
@@ -69,11 +69,11 @@ namespace ProjectIsagoras.Source.Menus
             cargando = true;
         }
 
-        private void setOption(int i, string name, string name2, float x, float y)
+        private void setOption(int i, string name, string title, float x, float y)
         {
             options[i] = new cMenuElement();
             options[i].name = name;
-            options[i].name2 = name2;
+            options[i].title = title;
             options[i].posicion = new Vector2(x, y);
         }
 
@@ -201,7 +201,7 @@ namespace ProjectIsagoras.Source.Menus
                 }
                 else
                 {
-                    cGameParams.sb.DrawString(cGameParams.fuentes.crass30, options[i].name + " " + options[i].name2, options[i].posicion, Color.Black);
+                    cGameParams.sb.DrawString(cGameParams.fuentes.crass30, options[i].name + " " + options[i].title, options[i].posicion, Color.Black);
                 }
             }
 
