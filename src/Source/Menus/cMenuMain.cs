@@ -370,8 +370,7 @@ namespace ProjectIsagoras.Source.Menus
 
             if (!aviso_storage)
             {
-                bool condition = cGameParams.storage.CanSaveOrLoadGame();
-                if (!condition && !Guide.IsVisible)
+                if (!cGameParams.storage.CanSaveOrLoadGame() && !Guide.IsVisible)
                 {
                     PlayerIndex player_index = cGameParams.player1.player_index;
                     String title = "Signed profile required";
