@@ -58,7 +58,7 @@ namespace ProjectIsagoras.Source.Menus
                         cGameParams.storage.load_top_level();
 
                         // Passes the same timeToNext that drives the text fade.
-                        cGameParams.bloom.setEfectoFlash(timeToNext,3f);
+                        cGameParams.bloom.setEfectoFlash(timeToNext,strength_flash);
                         cGameParams.Sounds.PlaySound("selecion_menu");
                         break;
 
