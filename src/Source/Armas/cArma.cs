@@ -239,7 +239,7 @@ namespace ProjectIsagoras.Source.Armas
             if (this.directional)
             {
                 Vector3 vectorADireccion = Vector3.Zero;
-                Vector3 obj;
+                Vector3 posicionObjetivo;
                 // With both players alive the nearer one is chased; otherwise player 2 if alive,
                 // and player 1 in every other case, including when both are down.
                 if (
@@ -253,24 +253,24 @@ namespace ProjectIsagoras.Source.Armas
                     Vector3.Distance(ref cGameParams.player2.posicion, ref this.posicion, out d2);
                     if (d1 < d2)
                     {
-                        obj = cGameParams.player1.posicion;
+                        posicionObjetivo = cGameParams.player1.posicion;
                     }
                     else
                     {
-                        obj = cGameParams.player2.posicion;
+                        posicionObjetivo = cGameParams.player2.posicion;
                     }
                 }
                 else if (cGameParams.player2.player_state == PlayerState.NORMAL)
                 {
-                    obj = cGameParams.player2.posicion;
+                    posicionObjetivo = cGameParams.player2.posicion;
                 }
                 else
                 {
-                    obj = cGameParams.player1.posicion;
+                    posicionObjetivo = cGameParams.player1.posicion;
                 }
-                vectorADireccion.X = obj.X - this.posicion.X;
-                vectorADireccion.Y = obj.Y - this.posicion.Y;
-                vectorADireccion.Z = obj.Z - this.posicion.Z;
+                vectorADireccion.X = posicionObjetivo.X - this.posicion.X;
+                vectorADireccion.Y = posicionObjetivo.Y - this.posicion.Y;
+                vectorADireccion.Z = posicionObjetivo.Z - this.posicion.Z;
 
                 // Height is ignored so the aim stays in the horizontal plane.
                 vectorADireccion.Y = 0;
