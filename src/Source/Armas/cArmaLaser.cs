@@ -199,7 +199,7 @@ namespace ProjectIsagoras.Source.Armas
                 //si ha chocado con player1
                 else if (detectaColision.HasValue)
                 {
-                    longitudLaser =(float) detectaColision.Value / n;
+                    longitudLaser = detectaColision.Value / n;
                     cGameParams.player1.meHanTocado();
                     cGameParams.chispasImpactoManager.addChispaImpacto(rayo.Position + (rayo.Direction * detectaColision.Value), -rayo.Direction);
                 }
