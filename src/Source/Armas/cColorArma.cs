@@ -39,10 +39,10 @@ namespace ProjectIsagoras.Source.Armas
             foreach (XmlElement current_Atributos in Lista_Atributos_Enemigos)
             {
                 string nombre = current_Atributos.GetAttribute("name");
-                XmlNodeList LEstados = current_Atributos.GetElementsByTagName("color");
-                foreach (XmlElement estado in LEstados)
+                XmlNodeList LColores = current_Atributos.GetElementsByTagName("color");
+                foreach (XmlElement nodoColor in LColores)
                 {
-                    string[] c = estado.GetAttribute("value").Split(' ');
+                    string[] c = nodoColor.GetAttribute("value").Split(' ');
                     // Each component must be an integer from 0 to 255, separated by single spaces.
                     // Alpha is left at its default.
                     Color nuevo = new Color(byte.Parse(c[0]),byte.Parse(c[1]),byte.Parse(c[2]));
