@@ -99,10 +99,10 @@ namespace ProjectIsagoras.Source.AtaquesEspeciales
                 cGameParams.disparos.collisionCheckEnemies(ref boxAuxiliar);
 
                 // Con squadrones
-                bool auxAux = false;
+                bool hayImpacto = false;
                 Vector3? collisionPointSquadrons = null;
-                auxAux = cGameParams.squadrons.collisionDisparoNoDestructivo(poder, num_player, ref boxAuxiliar, out collisionPointSquadrons);
-                if (auxAux)
+                hayImpacto = cGameParams.squadrons.collisionDisparoNoDestructivo(poder, num_player, ref boxAuxiliar, out collisionPointSquadrons);
+                if (hayImpacto)
                 {
                     colision = true;
                     collisionPoint = collisionPointSquadrons;
@@ -110,8 +110,8 @@ namespace ProjectIsagoras.Source.AtaquesEspeciales
 
                 // Con el boss
                 Vector3? collisionPointBoss = null;
-                auxAux = cGameParams.bossManager.collisionDisparoNoDestructivo(poder, num_player, ref boxAuxiliar, out collisionPointBoss);
-                if (auxAux)
+                hayImpacto = cGameParams.bossManager.collisionDisparoNoDestructivo(poder, num_player, ref boxAuxiliar, out collisionPointBoss);
+                if (hayImpacto)
                 {
                     colision = true;
                     if (collisionPoint == null)
@@ -125,19 +125,19 @@ namespace ProjectIsagoras.Source.AtaquesEspeciales
                 }
 
                 // Con los enis finales de nivel
-                Vector3? collisionPoint2 = null;
+                Vector3? collisionPointEnis = null;
                 
-                auxAux = cGameParams.eniManager.collisionDisparoNoDestructivo(ref boxAuxiliar, out collisionPoint2);
-                if (auxAux)
+                hayImpacto = cGameParams.eniManager.collisionDisparoNoDestructivo(ref boxAuxiliar, out collisionPointEnis);
+                if (hayImpacto)
                 {
                     colision = true;
                     if (collisionPoint == null)
                     {
-                        collisionPoint = collisionPoint2;
+                        collisionPoint = collisionPointEnis;
                     }
-                    else if (collisionPoint2.Value.Z < collisionPoint.Value.Z)
+                    else if (collisionPointEnis.Value.Z < collisionPoint.Value.Z)
                     {
-                        collisionPoint = collisionPoint2;
+                        collisionPoint = collisionPointEnis;
                     }
                 }
             }
@@ -171,11 +171,11 @@ namespace ProjectIsagoras.Source.AtaquesEspeciales
             // Actualizar particulas
             for (int i = 0; i <= iLastPunto; i++)
             {
-                Vector3 a = puntos_colision[i];
+                Vector3 punto = puntos_colision[i];
                 // Points follow the player's X and are shifted into world Z from the player.
-                a.X = posicion_player.X;
-                a.Z = a.Z + (posicion_player.Z + posicion_relativa.Z);
-                emisorKame.update(elapsed, a, Vector3.UnitZ * 500);
+                punto.X = posicion_player.X;
+                punto.Z = punto.Z + (posicion_player.Z + posicion_relativa.Z);
+                emisorKame.update(elapsed, punto, Vector3.UnitZ * 500);
                 
             }
             float value = vibracion_mando.Evaluate(currentTime);
@@ -197,12 +197,12 @@ namespace ProjectIsagoras.Source.AtaquesEspeciales
         {
             if (renderAuxiliar)
             {
-                foreach(Vector3 i in puntos_colision)
+                foreach(Vector3 punto in puntos_colision)
                 {
                     cDebugForms.printMessage("V_PLAYER: " + poscion_player + "    V_PUNTA:" + puntos_colision[0]);
-                    esferaAuxiliar.Center = i;
+                    esferaAuxiliar.Center = punto;
                     esferaAuxiliar.Center.X = poscion_player.X;
-                    esferaAuxiliar.Center.Z = i.Z + (poscion_player.Z + posicion_relativa.Z);
+                    esferaAuxiliar.Center.Z = punto.Z + (poscion_player.Z + posicion_relativa.Z);
                     cDebugForms.renderBoundingSphere(esferaAuxiliar, Color.Green);
                 }
                 if (iLastPunto > 0)
