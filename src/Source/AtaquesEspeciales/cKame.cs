@@ -230,8 +230,7 @@ namespace ProjectIsagoras.Source.AtaquesEspeciales
                 renderAuxiliar = actualElement.GetAttribute("renderAuxiliar") == "yes";
                 duracion = float.Parse(actualElement.GetAttribute("duracion"), cGameParams.floatParser);
                 poder = int.Parse(actualElement.GetAttribute("poder"));
-                string all = actualElement.GetAttribute("posicion_relativa");
-                string[] split = all.Split(' ');                
+                string[] split = actualElement.GetAttribute("posicion_relativa").Split(' ');
 
                 // posiciones
 

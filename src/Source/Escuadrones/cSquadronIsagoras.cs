@@ -387,10 +387,9 @@ namespace ProjectIsagoras.Source.Escuadrones
         public void loadXML(XmlElement nodo, Dictionary<String,int> marcadores,Dictionary<String,int> lifes)
         {            
             //Aparición Squadron
-            String d = nodo.GetAttribute("aparicion");
             // The "marker+offset" form counts from a named marker. Example: if marcadores["M"] is
             // 100, "M+20" gives 120. A plain number is parsed as is.
-            String[] parts = d.Split('+');
+            String[] parts = nodo.GetAttribute("aparicion").Split('+');
             if (parts.Length > 1)
             {
                 aparicion = marcadores[parts[0]] + int.Parse(parts[1]);
@@ -417,7 +416,6 @@ namespace ProjectIsagoras.Source.Escuadrones
             cShipIsagoras ship;
             XmlElement shipXML;
 
-            String p;
             String[] rot_inicial_cache;
             String pos_escuadron;
             int num_acciones;
@@ -454,8 +452,7 @@ namespace ProjectIsagoras.Source.Escuadrones
 
                 if (shipXML.HasAttribute("rotacion_inicial"))
                 {
-                    p = shipXML.GetAttribute("rotacion_inicial");
-                    rot_inicial_cache = p.Split(' ');
+                    rot_inicial_cache = shipXML.GetAttribute("rotacion_inicial").Split(' ');
                     ship.rotacion.X = MathHelper.ToRadians(float.Parse(rot_inicial_cache[0], cGameParams.floatParser));
                     ship.rotacion.Y = MathHelper.ToRadians(float.Parse(rot_inicial_cache[1], cGameParams.floatParser));
                     ship.rotacion.Z = MathHelper.ToRadians(float.Parse(rot_inicial_cache[2], cGameParams.floatParser));
