@@ -421,7 +421,7 @@ namespace ProjectIsagoras.Source.Escuadrones
             int num_acciones;
             XmlNodeList acciones;
             cShipIsagoras.cAccionSquadron[] acciones_xml;
-            XmlNodeList disparos;
+            XmlNodeList elementos;
             
 
 
@@ -511,51 +511,51 @@ namespace ProjectIsagoras.Source.Escuadrones
                 {
                     acciones_xml[num_acciones].time = float.Parse(accion.GetAttribute("time"), cGameParams.floatParser);
                     
-                    disparos = accion.GetElementsByTagName("movimientoCurve");
-                    if (disparos.Count > 0)
+                    elementos = accion.GetElementsByTagName("movimientoCurve");
+                    if (elementos.Count > 0)
                     {
                         acciones_xml[num_acciones].movimiento = new cMovimientoCurve();
-                        acciones_xml[num_acciones].movimiento.loadXML((XmlElement)disparos[0]);
+                        acciones_xml[num_acciones].movimiento.loadXML((XmlElement)elementos[0]);
                     }
 
                     // When several movement or transformation elements appear, the one checked
                     // last overrides the earlier ones: Direccional over Curve, and Lineal over
                     // Rotacion over Vueltas.
-                    disparos = accion.GetElementsByTagName("movimientoDireccional");
-                    if (disparos.Count > 0)
+                    elementos = accion.GetElementsByTagName("movimientoDireccional");
+                    if (elementos.Count > 0)
                     {
                         acciones_xml[num_acciones].movimiento = new cMovimientoDireccional();
-                        acciones_xml[num_acciones].movimiento.loadXML((XmlElement)disparos[0]);
+                        acciones_xml[num_acciones].movimiento.loadXML((XmlElement)elementos[0]);
                     }
 
-                    disparos = accion.GetElementsByTagName("armamento");
-                    if (disparos.Count > 0)
+                    elementos = accion.GetElementsByTagName("armamento");
+                    if (elementos.Count > 0)
                     {
                         acciones_xml[num_acciones].armamento = new cArmamento();
-                        acciones_xml[num_acciones].armamento.loadXML((XmlElement)disparos[0], shipXML.GetAttribute("maya"));
+                        acciones_xml[num_acciones].armamento.loadXML((XmlElement)elementos[0], shipXML.GetAttribute("maya"));
                     }
 
 
 
-                    disparos = accion.GetElementsByTagName("transformacionVueltas");
-                    if (disparos.Count > 0)
+                    elementos = accion.GetElementsByTagName("transformacionVueltas");
+                    if (elementos.Count > 0)
                     {
                         acciones_xml[num_acciones].transformacion = new Boss.cTransformacionVueltas();
-                        acciones_xml[num_acciones].transformacion.loadXml((XmlElement)disparos[0]);
+                        acciones_xml[num_acciones].transformacion.loadXml((XmlElement)elementos[0]);
                     }
 
-                    disparos = accion.GetElementsByTagName("transformacionRotacion");
-                    if (disparos.Count > 0)
+                    elementos = accion.GetElementsByTagName("transformacionRotacion");
+                    if (elementos.Count > 0)
                     {
                         acciones_xml[num_acciones].transformacion = new Boss.cTransformacionRotacion();
-                        acciones_xml[num_acciones].transformacion.loadXml((XmlElement)disparos[0]);
+                        acciones_xml[num_acciones].transformacion.loadXml((XmlElement)elementos[0]);
                     }
 
-                    disparos = accion.GetElementsByTagName("transformacionLineal");
-                    if (disparos.Count > 0)
+                    elementos = accion.GetElementsByTagName("transformacionLineal");
+                    if (elementos.Count > 0)
                     {
                         acciones_xml[num_acciones].transformacion = new Boss.cTransformacionLineal();
-                        acciones_xml[num_acciones].transformacion.loadXml((XmlElement)disparos[0]);
+                        acciones_xml[num_acciones].transformacion.loadXml((XmlElement)elementos[0]);
                     }
 
                     
