@@ -58,8 +58,8 @@ namespace ProjectIsagoras.Source.Terreno
             effect.LightingEnabled = false;
             effect.VertexColorEnabled = true;
 
-            Color arriba = new Color((byte)70, (byte)130, (byte)200);
-            Color abajo = new Color((byte)175, (byte)205, (byte)235);
+            Color arriba = new Color(70, 130, 200);
+            Color abajo = new Color(175, 205, 235);
 
             // Corner i has X = +1 if bit 0 is set, Y = +1 if bit 1, Z = +1 if bit 2; -1 otherwise.
             vertices = new VertexPositionColor[8];
