@@ -150,8 +150,8 @@ namespace ProjectIsagoras.Source.Terreno
             {
                 XmlElement waterC = (XmlElement)waterList[0];
                 water = true;
-                string t = waterC.GetAttribute("color");
-                string[] parts = t.Split(' ');
+                string colorTexto = waterC.GetAttribute("color");
+                string[] parts = colorTexto.Split(' ');
                 // Water colour is four floats separated by spaces. Fewer than four parts throws
                 // IndexOutOfRangeException.
                 this.color = new Vector4(float.Parse(parts[0], cGameParams.floatParser),
