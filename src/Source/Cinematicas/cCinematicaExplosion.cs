@@ -58,7 +58,7 @@ namespace ProjectIsagoras.Source.Cinematicas
 
             // The three random rotations of up to a full turn each spin the view direction into an
             // arbitrary offset direction around the centre.
-            dir = Vector3.Transform(dir, Matrix.CreateRotationX((float)(cGameParams.random.NextDouble() * 3.141592653589793 * 2.0)) * Matrix.CreateRotationY((float)(cGameParams.random.NextDouble() * 3.141592653589793 * 2.0)) * Matrix.CreateRotationZ((float)(cGameParams.random.NextDouble() * 3.141592653589793 * 2.0)));
+            dir = Vector3.Transform(dir, Matrix.CreateRotationX((float)(cGameParams.random.NextDouble() * Math.PI * 2.0)) * Matrix.CreateRotationY((float)(cGameParams.random.NextDouble() * Math.PI * 2.0)) * Matrix.CreateRotationZ((float)(cGameParams.random.NextDouble() * Math.PI * 2.0)));
 
             p = pos + (dir * (float)(cGameParams.random.NextDouble() * radio));
         }
