@@ -35,12 +35,12 @@ namespace ProjectIsagoras.Source.ParticleSystem.Gestores
             // skipped.
             for (int it = 0; it < explosiones.Count; it++)
             {
-                cExplosion it_obj = explosiones[it];
+                cExplosion explosion = explosiones[it];
                 // update returns true once the explosion has finished, and only then is it moved
                 // to the free stack.
-                if (it_obj.update(elapsed))
+                if (explosion.update(elapsed))
                 {
-                    free_explosiones.Push(it_obj);
+                    free_explosiones.Push(explosion);
                     explosiones.RemoveAt(it);
                     it--;
                 }
@@ -60,8 +60,8 @@ namespace ProjectIsagoras.Source.ParticleSystem.Gestores
                 // A reused explosion only gets a new position and fire system; its smoke system is
                 // kept from when it was first created.
                 explosion = free_explosiones.Pop();
-                cParticleSystem s = cGameParams.particleManager.configuraciones.fuegoExplosion;
-                explosion.reset(ref posicion, ref s);
+                cParticleSystem fuego = cGameParams.particleManager.configuraciones.fuegoExplosion;
+                explosion.reset(ref posicion, ref fuego);
             }
             else
             {
@@ -84,8 +84,8 @@ namespace ProjectIsagoras.Source.ParticleSystem.Gestores
             if (free_explosiones.Count > 0)
             {
                 explosion = free_explosiones.Pop();
-                cParticleSystem s = cGameParams.particleManager.configuraciones.fuegoBigExplosion;
-                explosion.reset(ref posicion, ref s);
+                cParticleSystem fuego = cGameParams.particleManager.configuraciones.fuegoBigExplosion;
+                explosion.reset(ref posicion, ref fuego);
             }
             else
             {
@@ -107,8 +107,8 @@ namespace ProjectIsagoras.Source.ParticleSystem.Gestores
             {
                 // Same as addBigExplosion but without the sound; the bloom flash still fires.
                 explosion = free_explosiones.Pop();
-                cParticleSystem s = cGameParams.particleManager.configuraciones.fuegoBigExplosion;
-                explosion.reset(ref posicion, ref s);
+                cParticleSystem fuego = cGameParams.particleManager.configuraciones.fuegoBigExplosion;
+                explosion.reset(ref posicion, ref fuego);
             }
             else
             {
