@@ -27,13 +27,13 @@ namespace ProjectIsagoras.Source.ParticleSystem.Gestores
         {
             for (int i = 0; i < chispas.Count; i++)
             {
-                cChispaImpacto exp = chispas[i];
+                cChispaImpacto chispa = chispas[i];
 
                 // A true result means the spark has ended; after RemoveAt the index steps back so
                 // the element that shifted into slot i is not skipped.
-                if (exp.update(elapsed))
+                if (chispa.update(elapsed))
                 {
-                    free_chispas.Push(exp);
+                    free_chispas.Push(chispa);
                     chispas.RemoveAt(i);
                     i--;
                 }
@@ -43,20 +43,20 @@ namespace ProjectIsagoras.Source.ParticleSystem.Gestores
 
         public void addChispaImpacto(Vector3 posicion, Vector3 direccionOrigen)
         {
-            cChispaImpacto exp;
+            cChispaImpacto chispa;
 
             // Reuses a pooled spark when one is free; a new one is created only when the pool is
             // empty.
             if (free_chispas.Count > 0)
             {
-                exp = free_chispas.Pop();
-                exp.reset(posicion, direccionOrigen);
+                chispa = free_chispas.Pop();
+                chispa.reset(posicion, direccionOrigen);
             }
             else
             {
-                exp = new cChispaImpacto(posicion, direccionOrigen, cGameParams.particleManager.configuraciones.chispaImpacto);
+                chispa = new cChispaImpacto(posicion, direccionOrigen, cGameParams.particleManager.configuraciones.chispaImpacto);
             }
-            chispas.Add(exp);
+            chispas.Add(chispa);
             cGameParams.Sounds.PlaySound("impacto");
         }
         public void reset()
